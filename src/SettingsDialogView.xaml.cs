@@ -1,0 +1,17 @@
+namespace Welletec.Pilot.PilotPDF
+{
+    using Welletec.Pilot.Theme.Controls;
+    using Welletec.Pilot.VisualElements;
+
+    public partial class SettingsDialogView : DialogWindow
+    {
+        /// <summary>
+        /// The view sets no DataContext itself; the owner must assign a SettingsDialogViewModel
+        /// before showing it.
+        /// </summary>
+        public SettingsDialogView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}
