@@ -51,7 +51,7 @@ namespace Welletec.Pilot.PilotPDF
                 // stream with the one being closed.
                 var inmemoryData = IoUtils.CreateMemoryStream(_openedDocumentContext.GetStream(DocumentUsageArea.DocumentSource));
 
-                _fullScreenViewModel = new MainViewModel(_mainViewModel.DialogService, isFullscreenMode: true, _mainViewModel.SettingsProvider);
+                _fullScreenViewModel = new MainViewModel(_mainViewModel.DialogService, isFullscreen: true, _mainViewModel.SettingsProvider);
                 _fullScreenViewModel.OnToggleFullscreenMode += OnToggleFullscreenMode;
 
                 // The view is created before the document is loaded into it, and the same saver is

@@ -50,7 +50,7 @@ namespace Welletec.Pilot.PilotPDF
         private static string ToFullPath(string parameter)
         {
             // Keys and blank entries pass through unchanged, since they are not paths.
-            if (string.IsNullOrWhiteSpace(parameter) || parameter.StartsWith(PilotPdfCommands.KEY_PREFIX))
+            if (string.IsNullOrWhiteSpace(parameter) || parameter.StartsWith(LaunchCommandTable.KEY_PREFIX))
                 return parameter;
 
             try

@@ -57,7 +57,8 @@ namespace Welletec.Pilot.PilotPDF
 
         private static string GetCurrentPlatformName()
         {
-            var platformName = App.GetPlatformName();
+            // The same platform as App.GetPlatform: the bitness of the running process.
+            var platformName = Environment.Is64BitProcess ? "x64" : "x86";
             return platformName.ToLower();
         }
 
@@ -291,6 +292,14 @@ namespace Welletec.Pilot.PilotPDF
 
             var uri = new Uri(uriStringBuilder.ToString());
             return uri;
+        }
+
+        /// <summary>
+        /// The folder a downloaded package is unzipped into, named like the package.
+        /// </summary>
+        public static string GetNameUpdateFolder()
+        {
+            return App.Name;
         }
 
         public static string GetRepoName(bool isBeta)

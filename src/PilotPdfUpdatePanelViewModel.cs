@@ -194,14 +194,14 @@ namespace Welletec.Pilot.PilotPDF
         }
 
         /// <summary>
-        /// Returns the first file in the update folder whose name contains the app tag, compared
+        /// Returns the first file in the update folder whose name contains the package name, compared
         /// case-insensitively; null if none or the folder cannot be read.
         /// </summary>
         private string FindFirstUpdateFile()
         {
             try
             {
-                return Directory.GetFiles(_updatableApp.GetLocalUpdatePath()).First(fileName => fileName.ToLower().Contains(_updatableApp.GetTag().ToLower()));
+                return Directory.GetFiles(_updatableApp.GetLocalUpdatePath()).First(fileName => fileName.ToLower().Contains(App.Name));
             }
             catch (Exception)
             {

@@ -12,6 +12,11 @@ namespace Welletec.Pilot.PilotPDF {
         /// not the login has finished.
         /// </summary>
         private static readonly TimeSpan STARTUP_LICENSE_WAIT = TimeSpan.FromSeconds(1.5);
+
+        /// <summary>
+        /// The start of an update package's name, followed by its version, as in GetTag.
+        /// </summary>
+        public const string Name = "pilotpdf-";
         
         public static readonly log4net.ILog Logger = log4net.LogManager.GetLogger(typeof(App));
         

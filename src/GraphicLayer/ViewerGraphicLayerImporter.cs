@@ -11,6 +11,11 @@ namespace Welletec.Pilot.PilotPDF.GraphicLayer
 {
     partial class ViewerGraphicLayerImporter : IGraphicLayerImporter
     {
+        // The same package part that FileSaver writes the graphic layers to.
+        private const string DataFolder = Constants.GRAPHIC_LAYER_RELS_TYPE;
+        private const string DataFileName = Constants.GRAPHIC_LAYER_PIECE_NAME;
+        private const string DataFileExtension = Constants.GRAPHIC_LAYER_CONTENT_TYPE;
+
         private readonly IContextThreadDispatcher _dispatcher;
 
         public EventHandler<GraphicLayerLoadedEventArgs> OnGraphicLayersLoaded { get; set; }

@@ -33,7 +33,7 @@ namespace Welletec.Pilot.PilotPDF.Licensing
                 return environmentServers.Length == 0
                     ? null
                     : string.Format(Resources.LicenseServersFromEnvironment,
-                        PilotPdfLicense.PREFERRED_VARIABLES, environmentServers.Replace(",", ", "));
+                        PilotPdfLicense.SERVER_ENVIRONMENT_VARIABLE, environmentServers.Replace(",", ", "));
             }
         }
 

@@ -1330,5 +1330,203 @@ namespace Welletec.Pilot.PilotPDF.Properties {
                 return ResourceManager.GetString("LicenseServersFromEnvironment", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на {0} - {1}.
+        /// </summary>
+        public static string MainWindowTitleFormat {
+            get {
+                return ResourceManager.GetString("MainWindowTitleFormat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Открыть в новой вкладке.
+        /// </summary>
+        public static string FolderOpenNode {
+            get {
+                return ResourceManager.GetString("FolderOpenNode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на {0}: лицензий на сервере: {1}, записей для функции {3}: {2}.
+        /// </summary>
+        public static string LicenseDiagnosticServer {
+            get {
+                return ResourceManager.GetString("LicenseDiagnosticServer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Лицензия {0} ({1}), {2}; .
+        /// </summary>
+        public static string LicenseDiagnosticEntry {
+            get {
+                return ResourceManager.GetString("LicenseDiagnosticEntry", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на продукт {0} {1}, функция {2} {3}, тип {4}; .
+        /// </summary>
+        public static string LicenseDiagnosticFeature {
+            get {
+                return ResourceManager.GetString("LicenseDiagnosticFeature", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на ресурс: всего {0}, сетевых {1}, зарезервировано {2}; .
+        /// </summary>
+        public static string LicenseDiagnosticResources {
+            get {
+                return ResourceManager.GetString("LicenseDiagnosticResources", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на отсоединено {0}, сеансов {1}, действует до {2}.
+        /// </summary>
+        public static string LicenseDiagnosticSessions {
+            get {
+                return ResourceManager.GetString("LicenseDiagnosticSessions", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на сетевая.
+        /// </summary>
+        public static string LicenseFloating {
+            get {
+                return ResourceManager.GetString("LicenseFloating", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на локальная.
+        /// </summary>
+        public static string LicenseLocal {
+            get {
+                return ResourceManager.GetString("LicenseLocal", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на бессрочно.
+        /// </summary>
+        public static string LicenseUnlimited {
+            get {
+                return ResourceManager.GetString("LicenseUnlimited", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Ошибка лицензирования {0}: {1}.
+        /// </summary>
+        public static string LicenseErrorDescription {
+            get {
+                return ResourceManager.GetString("LicenseErrorDescription", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Не удалось загрузить обновление: .
+        /// </summary>
+        public static string DownloadPilotUpdaterError {
+            get {
+                return ResourceManager.GetString("DownloadPilotUpdaterError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Загрузка обновления отменена.
+        /// </summary>
+        public static string LoadCanceled {
+            get {
+                return ResourceManager.GetString("LoadCanceled", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Не передан список версий для определения доступной версии.
+        /// </summary>
+        public static string PilotUpdaterNullProvidedToExtractVersion {
+            get {
+                return ResourceManager.GetString("PilotUpdaterNullProvidedToExtractVersion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Не передана версия для адреса пакета обновления.
+        /// </summary>
+        public static string PilotUpdaterNullProvidedToPackageUri {
+            get {
+                return ResourceManager.GetString("PilotUpdaterNullProvidedToPackageUri", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Видимость панели: {0}, обновление выполняется: {1}, кнопка перезапуска: {2}, ошибка: {3}, сообщение: {4}, прогресс: {5}, цвет: {6}, доступен выпуск: {7}, доступна бета-версия: {8}.
+        /// </summary>
+        public static string PilotUpdaterViewFields {
+            get {
+                return ResourceManager.GetString("PilotUpdaterViewFields", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на : новое состояние обновления .
+        /// </summary>
+        public static string AddedNewNotificationStatus {
+            get {
+                return ResourceManager.GetString("AddedNewNotificationStatus", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Неизвестное состояние обновления: .
+        /// </summary>
+        public static string PilotUpdaterException {
+            get {
+                return ResourceManager.GetString("PilotUpdaterException", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на https://updates.example/{0}/{1}release-notes.{2}.html.
+        /// </summary>
+        public static string ReleaseNotesUrlFormat {
+            get {
+                return ResourceManager.GetString("ReleaseNotesUrlFormat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на pilot-pdf.
+        /// </summary>
+        public static string ReleaseNotesRepoId {
+            get {
+                return ResourceManager.GetString("ReleaseNotesRepoId", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на Не удалось найти файл обновления .
+        /// </summary>
+        public static string UnableToFindFile {
+            get {
+                return ResourceManager.GetString("UnableToFindFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на  в папке .
+        /// </summary>
+        public static string UnableToFindFileByPath {
+            get {
+                return ResourceManager.GetString("UnableToFindFileByPath", resourceCulture);
+            }
+        }
     }
 }

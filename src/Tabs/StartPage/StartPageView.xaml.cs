@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Welletec.Pilot.PilotPDF.Models;
 
 namespace Welletec.Pilot.PilotPDF.Tabs.StartPage
 {
