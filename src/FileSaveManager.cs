@@ -87,10 +87,9 @@ namespace Welletec.Pilot.PilotPDF
 
         private static string GetSaveFilter(string filepath)
         {
-            // The PDF filter ends with a trailing "|" while the XPS filter does not; both produce
-            // a single filter entry.
+            // Each filter is a single "description|pattern" entry.
             if (FileExtensionHelper.IsPdfAlike(filepath))
-                return Resources.OpenDocumentPDFDocuments + @"|*.pdf|";
+                return Resources.OpenDocumentPDFDocuments + @"|*.pdf";
             return Resources.OpenDocumentXPSDocuments + @"|*.xps";
         }
 

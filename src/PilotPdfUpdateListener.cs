@@ -23,7 +23,7 @@ namespace Welletec.Pilot.PilotPDF
 
         public void DownloadError(Exception exception)
         {
-            this.PilotPdfUpdaterStateChanged?.Invoke(this, new PilotPdfUpdateStateEventArgs(PilotPdfUpdateState.DownloadError));
+            this.PilotPdfUpdaterStateChanged?.Invoke(this, new PilotPdfUpdateStateEventArgs(PilotPdfUpdateState.DownloadError, exception));
         }
 
         public void DownloadStarted()

@@ -244,6 +244,8 @@ namespace Welletec.Pilot.PilotPDF
                     }
                     catch
                     {
+                        // No usable beta list: the release is offered from the release path.
+                        this.CheckBetaChannel = false;
                     }
                 }
 

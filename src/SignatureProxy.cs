@@ -75,21 +75,21 @@ namespace Welletec.Pilot.PilotPDF
 
         /// <summary>
         /// Position in parentheses inside requestedSigner overrides the certificate position.
-        /// Example: signer "Ann", requestedSigner "X (Chief)", simpleName "" gives "Ann, Chief)".
+        /// Example: signer "Ann", requestedSigner "X (Chief)", simpleName "" gives "Ann, Chief".
         /// </summary>
         private string GetPersonTitleForSignature(string signerName, string position, string simpleName,
                                                   string requestedSigner)
         {
             var titleForSimpleName = simpleName;
             if (!string.IsNullOrEmpty(titleForSimpleName))
-                titleForSimpleName = $" ({titleForSimpleName}";
+                titleForSimpleName = $" ({titleForSimpleName})";
 
             var virtualPosition = GetVirtualPosition(requestedSigner);
             var currentPosition = !string.IsNullOrEmpty(virtualPosition) ? virtualPosition : position;
 
             return string.IsNullOrEmpty(currentPosition)
                 ? $"{signerName}{titleForSimpleName}"
-                : $"{signerName}, {currentPosition}){titleForSimpleName}";
+                : $"{signerName}, {currentPosition}{titleForSimpleName}";
         }
 
         /// <summary>

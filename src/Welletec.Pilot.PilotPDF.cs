@@ -211,7 +211,7 @@ namespace Welletec.Pilot.PilotPDF {
                 // visible, so the error dialog has an owner to appear over.
                 if (onStartUpdateException != null)
                 {
-                    Logger.ErrorFormat(onStartUpdateException.ToString(), onStartUpdateException);
+                    Logger.Error(onStartUpdateException.Message, onStartUpdateException);
                     System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(() => DialogService.ShowError(onStartUpdateException.Message));
                 }
             };

@@ -112,10 +112,10 @@ namespace Welletec.Pilot.PilotPDF.Annotations
                 Kinds = new List<RemarkKindProxy>
                 {
                     CreateRemarkKind("RedRemark", "#FFFF0000"),
-                    CreateRemarkKind("BlueRemark", "#FFFF0000"),
-                    CreateRemarkKind("GreenRemark", "#FFFF0000"),
-                    CreateRemarkKind("YellowRemark", "#FFFF0000"),
-                    CreateRemarkKind("WhiteRemark", "#FFFF0000"),
+                    CreateRemarkKind("BlueRemark", "#FF0000FF"),
+                    CreateRemarkKind("GreenRemark", "#FF008000"),
+                    CreateRemarkKind("YellowRemark", "#FFFFFF00"),
+                    CreateRemarkKind("WhiteRemark", "#FFFFFFFF"),
                 }
             };
 

@@ -64,12 +64,12 @@ namespace Welletec.Pilot.PilotPDF.Licensing
             if (root == null)
                 return new LicenseInfo(null, false, false, null, ExpiryFrom(remainingSeconds, 0, nowUtc), 0);
 
-            // "**" searches every nesting level; the first integer licenseId wins.
-            var id = root.SelectTokens("**.licenseId").Select(ToUInt).FirstOrDefault(entry => entry.HasValue);
-            var isNetwork = FirstBool(root, "**.isNetwork");
-            var isTrial = FirstBool(root, "**.isDemo");
+            // "$.." searches every nesting level; the first integer licenseId wins.
+            var id = root.SelectTokens("$..licenseId").Select(ToUInt).FirstOrDefault(entry => entry.HasValue);
+            var isNetwork = FirstBool(root, "$..isNetwork");
+            var isTrial = FirstBool(root, "$..isDemo");
 
-            var features = root.SelectTokens("**.licensedFeatures").ToList();
+            var features = root.SelectTokens("$..licensedFeatures").ToList();
             // Falls back to the first feature list when none has this featureId, so some expiry is
             // still found.
             var feature = features.FirstOrDefault(token => ToUInt(token["featureId"]) == featureId) ?? features.FirstOrDefault();
@@ -105,7 +105,7 @@ namespace Welletec.Pilot.PilotPDF.Licensing
             {
                 // A key may hold one string or an array of strings; the first non-blank trimmed
                 // string is used.
-                var value = root.SelectTokens("**." + name)
+                var value = root.SelectTokens("$.." + name)
                     .SelectMany(token => token.Type == JTokenType.Array ? token.Children() : Enumerable.Repeat(token, 1))
                     .Where(token => token.Type == JTokenType.String)
                     .Select(token => ((string)token).Trim())

@@ -43,8 +43,9 @@ namespace Welletec.Pilot.PilotPDF.Licensing
 
         private void Save()
         {
-            // Saving stores the servers in normalised form, joined with commas and no spaces.
-            _settingsProvider.Settings.LicenseServers = string.Join(",", LicenseVisibility.ParseServers(Servers));
+            // Saving stores the servers in normalised form, joined with semicolons and no spaces,
+            // as LicenseVisibility splits them.
+            _settingsProvider.Settings.LicenseServers = string.Join(";", LicenseVisibility.ParseServers(Servers));
             _settingsProvider.Settings.DetectLicenseServer = DetectServer;
             _settingsProvider.SaveSettings();
         }
