@@ -666,6 +666,14 @@ namespace Welletec.Pilot.PilotPDF
         }
 
         /// <summary>
+        /// The viewer's bookmarks follow the source document whose pages are shown.
+        /// </summary>
+        private void ShowBookmarksOfShownDocument()
+        {
+            _pageWatcher.ShowBookmarks(_folderDocument.Part?.FilePath);
+        }
+
+        /// <summary>
         /// The navigation gives a 0-based page, and the viewer expects 1-based numbers.
         /// </summary>
         private void OnPageRequested(object sender, int page)

@@ -12,6 +12,12 @@ namespace Welletec.Pilot.PilotPDF
         public SettingsDialogView()
         {
             this.InitializeComponent();
+            // OK only saves; the window closes with a true result once the settings are saved.
+            this.DataContextChanged += (sender, args) =>
+            {
+                if (args.NewValue is SettingsDialogViewModel viewModel)
+                    viewModel.Saved += (o, e) => this.DialogResult = true;
+            };
         }
     }
 }

@@ -193,7 +193,13 @@ namespace Welletec.Pilot.PilotPDF
             // Every field is written before a single save, so Cancel, which never runs this,
             // leaves the stored settings untouched.
             _settingsProvider.SaveSettings();
+            Saved?.Invoke(this, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// Raised after OK has saved the settings, so the view can close with a positive result.
+        /// </summary>
+        public event EventHandler Saved;
 
         private void ChangeProxy()
         {

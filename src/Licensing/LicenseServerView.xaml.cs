@@ -7,6 +7,12 @@ namespace Welletec.Pilot.PilotPDF.Licensing
         public LicenseServerView()
         {
             InitializeComponent();
+            // OK only saves; the window closes with a true result once the servers are saved.
+            DataContextChanged += (sender, args) =>
+            {
+                if (args.NewValue is LicenseServerViewModel viewModel)
+                    viewModel.Saved += (o, e) => DialogResult = true;
+            };
         }
     }
 }

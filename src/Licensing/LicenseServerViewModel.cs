@@ -48,6 +48,12 @@ namespace Welletec.Pilot.PilotPDF.Licensing
             _settingsProvider.Settings.LicenseServers = string.Join(";", LicenseVisibility.ParseServers(Servers));
             _settingsProvider.Settings.DetectLicenseServer = DetectServer;
             _settingsProvider.SaveSettings();
+            Saved?.Invoke(this, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// Raised after OK has saved the servers, so the view can close with a positive result.
+        /// </summary>
+        public event EventHandler Saved;
     }
 }

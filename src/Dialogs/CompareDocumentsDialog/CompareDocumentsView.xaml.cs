@@ -1,3 +1,4 @@
+using System.Windows;
 using Welletec.Pilot.Theme.Controls;
 
 namespace Welletec.Pilot.PilotPDF.Dialogs.CompareDocumentsDialog
@@ -13,6 +14,14 @@ namespace Welletec.Pilot.PilotPDF.Dialogs.CompareDocumentsDialog
         public CompareDocumentsView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The caller applies the mode and opens the documents only on a true result.
+        /// </summary>
+        private void OkButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
         }
     }
 }

@@ -33,5 +33,13 @@ namespace Welletec.Pilot.PilotPDF.Dialogs.PasswordDialog
                 vm.Password = ((PasswordBox)sender).Password;
             }
         }
+
+        /// <summary>
+        /// The caller reads the password only on a true result.
+        /// </summary>
+        private void OkButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
     }
 }

@@ -13,6 +13,12 @@ namespace Welletec.Pilot.PilotPDF.Dialogs.UserNameSelectionDialog
         public UserNameSelectionView()
         {
             InitializeComponent();
+            // OK only stores the name; the window closes with a true result once it is stored.
+            DataContextChanged += (sender, args) =>
+            {
+                if (args.NewValue is UserNameSelectionViewModel viewModel)
+                    viewModel.Saved += (o, e) => DialogResult = true;
+            };
         }
     }
 }

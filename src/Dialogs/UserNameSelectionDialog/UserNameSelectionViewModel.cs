@@ -28,7 +28,13 @@ namespace Welletec.Pilot.PilotPDF.Dialogs.UserNameSelectionDialog
             // The name is stored as typed, without trimming, and then saved straight away.
             _settingsProvider.Settings.UserName = UserName;
             _settingsProvider.SaveSettings();
+            Saved?.Invoke(this, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// Raised after OK has stored the name, so the view can close with a positive result.
+        /// </summary>
+        public event EventHandler Saved;
 
         public string UserName
         {

@@ -1,0 +1,27 @@
+// Stand-in for Welletec.Pilot.Common's SerializableSettingAttribute (the maker's library is not
+// available): marks a property that SettingsSerializer saves and restores.
+using System;
+
+namespace Welletec.Pilot.Common
+{
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+    public sealed class SerializableSettingAttribute : Attribute
+    {
+        public SerializableSettingAttribute()
+        {
+        }
+
+        public SerializableSettingAttribute(StoreKind storeKind)
+        {
+            StoreKind = storeKind;
+        }
+
+        /// <summary>
+        /// Version of the stored form; a stored value of another version goes through
+        /// ISupportSettingsSerialization.Convert.
+        /// </summary>
+        public int Version { get; set; }
+
+        public StoreKind StoreKind { get; }
+    }
+}
