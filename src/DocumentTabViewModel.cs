@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using System.Windows.Media;
 using Welletec.Pilot.Common;
-using Welletec.Pilot.Controls;
 using Welletec.Pilot.DocumentComparer;
 using Welletec.Pilot.DocumentComparer.Compare;
 using Welletec.Pilot.DocumentComparer.OverlayEngine;
@@ -126,6 +125,7 @@ namespace Welletec.Pilot.PilotPDF
                 NotifyOfPropertyChange(()=>InComposer);
                 NotifyOfPropertyChange(()=>Title);
                 NotifyOfPropertyChange(()=>IsOccupied);
+                NotifyOfPropertyChange(()=>ShowStartPage);
                 DocumentChanged?.Invoke(this, EventArgs.Empty);
             }
         }
@@ -167,7 +167,7 @@ namespace Welletec.Pilot.PilotPDF
         public bool ShowPreview => HasDocument || IsOpening;
 
         /// <summary>
-        /// IsOccupied and ShowPreview depend on this flag. This setter is also called from worker
+        /// IsOccupied, ShowStartPage and ShowPreview depend on this flag. This setter is also called from worker
         /// threads in Open and OpenFolder.
         /// </summary>
         private bool IsOpening
@@ -178,6 +178,7 @@ namespace Welletec.Pilot.PilotPDF
                 _isOpening = value;
                 NotifyOfPropertyChange(()=>IsOccupied);
                 NotifyOfPropertyChange(()=>ShowPreview);
+                NotifyOfPropertyChange(()=>ShowStartPage);
             }
         }
 
@@ -512,6 +513,8 @@ namespace Welletec.Pilot.PilotPDF
             NotifyOfPropertyChange(() => IsFileOpened);
             NotifyOfPropertyChange(() => CanSaveFile);
             NotifyOfPropertyChange(() => IsOccupied);
+            NotifyOfPropertyChange(() => ShowStartPage);
+            NotifyOfPropertyChange(() => ShowPreview);
             DocumentChanged?.Invoke(this, EventArgs.Empty);
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using Welletec.Pilot.Controls;
 using Welletec.Pilot.VisualElements.Dialogs.ActionDialogs;
 using Welletec.Pilot.XpsRender.Signatures;
 

@@ -64,7 +64,9 @@ namespace Welletec.Pilot.PilotPDF.Annotations
 
         public IAnnotationBuilder GetBuilder(IOnAnnotationLoadListener listener, IAnnotationProxy annotationProxy, DocumentContext context)
         {
-            return new EmbeddedAnnotationBuilder(listener, annotationProxy, context);
+            var builder = new EmbeddedAnnotationBuilder(listener, annotationProxy, context);
+            (annotationProxy as IAnnotationBuilderBasedProxy)?.SetBuilder(builder);
+            return builder;
         }
 
         /// <summary>

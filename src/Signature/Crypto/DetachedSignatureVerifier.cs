@@ -74,7 +74,7 @@ namespace Welletec.Pilot.PilotPDF.Signature.Crypto
                 result.IsCertificateValid = validator.ValidateCertificate(out _);
 
                 // 5. Извлекаем OID публичного ключа
-                result.PublicKeyOid = new X509Certificate2(bytes).PublicKey.Oid.Value;
+                result.PublicKeyOid = signer.Certificate.PublicKey.Oid.Value;
             }
             catch (Exception ex)
             {
