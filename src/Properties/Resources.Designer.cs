@@ -606,7 +606,7 @@ namespace Welletec.Pilot.PilotPDF.Properties {
         }
         
         /// <summary>
-        ///   Ищет локализованную строку, похожую на Имя: {0}, {1}{2}, версия {3}{4}.
+        ///   Ищет локализованную строку, похожую на Имя: {0}.
         /// </summary>
         public static string OsNameStringFormat {
             get {
