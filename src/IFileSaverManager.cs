@@ -6,8 +6,8 @@ namespace Welletec.Pilot.PilotPDF
     internal interface IFileSaverManager
     {
         /// <summary>
-        /// A null result means the user cancelled, so the pending close or switch should be
-        /// stopped.
+        /// True when saved, null for No or nothing to save, false when the user cancelled, so the
+        /// pending close or switch should be stopped.
         /// </summary>
         bool? CheckToSaveChanges();
 
