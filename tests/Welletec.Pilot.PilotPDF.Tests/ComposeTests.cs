@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Microsoft.Practices.Prism.Commands;
+using Welletec.Pilot.Common;
+using Welletec.Pilot.PilotPDF.Merger;
+using Welletec.Pilot.XpsRender.Compare;
+using Welletec.Pilot.XpsRender.Merger;
+using Xunit;
+
+namespace Welletec.Pilot.PilotPDF.Tests
+{
+    // ComposerViewModel itself needs PresentationFramework (ComposeSettings' alignment enums), so
+    // its parts are built here the way its constructor builds them.
+    public class ComposeTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "compose-tests-" + Guid.NewGuid().ToString("N"));
+
+        public ComposeTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void FilesFromTheLaunchKeyAndTheAddButtonReachTheListInOrder()
+        {
+            var files = new[] { "a.pdf", "b.xps", "c.pdf" }.Select(name => Path.Combine(_folder, name)).ToArray();
+            foreach (var file in files)
+                File.WriteAllText(file, Path.GetFileName(file));
+            var dialogs = new Dialogs { OpenAnswer = new List<string> { files[2] } };
+            var contentProvider = new ViewerContentProvider();
+            var list = new ComposerFilesList(new ComposerDialogService(dialogs), new DelegateCommand(() => { }), contentProvider, "filter");
+
+            // `--compose a b` reaches the list through MainViewModel.AddToComposer; the add button
+            // then asks the dialog service for more.
+            list.AddFiles(new[] { files[0], files[1] });
+            list.AddFilesCommand.Execute();
+
+            Assert.Equal(files, list.Files.Select(file => file.FilePath));
+            using (var reader = new StreamReader(contentProvider.GetStream(list.Files[1], DocumentContentStrategy.Original)))
+                Assert.Equal("b.xps", reader.ReadToEnd());
+        }
+
+        [Fact]
+        public void ComposerErrorsAreQueuedToTheUiThreadAndUiWorkWaits()
+        {
+            var dialogs = new Dialogs();
+            var service = new ComposerDialogService(dialogs);
+            var ranOnUiThread = false;
+
+            service.ShowError("failed");
+            Assert.Empty(dialogs.Errors);
+            service.OnUiThread(() => ranOnUiThread = true);
+            Assert.True(ranOnUiThread);
+
+            dialogs.Queue.RunQueued();
+            Assert.Equal(new[] { "failed" }, dialogs.Errors);
+        }
+
+        [Fact]
+        public void CancelStopsTheTokenTheMergerHolds()
+        {
+            using (var handler = new ComposeProgressHandler())
+            {
+                IProgressHandler merger = handler;
+                var token = merger.CancellationToken;
+
+                merger.Cancel();
+
+                Assert.True(token.IsCancellationRequested);
+            }
+        }
+
+        private class Queue : IContextThreadDispatcher
+        {
+            private readonly List<Action> _queued = new List<Action>();
+
+            public void Invoke(Action action) => action();
+
+            public void BeginInvoke(Action action) => _queued.Add(action);
+
+            public void RunQueued() => _queued.ForEach(action => action());
+        }
+
+        private class Dialogs : IDialogService
+        {
+            public readonly Queue Queue = new Queue();
+            public readonly List<string> Errors = new List<string>();
+            public List<string> OpenAnswer;
+
+            public IContextThreadDispatcher UiThreadDispatcher => Queue;
+
+            public void ShowError(string message, string processName = null, object additionalContent = null) => Errors.Add(message);
+
+            public bool? ShowOpenFileDialog(string title, string filter, string initialDirectory, out List<string> filePaths)
+            {
+                filePaths = OpenAnswer;
+                return true;
+            }
+
+            public event EventHandler<EventArgs> ClickSubmitOnConnectDialogEvent { add { } remove { } }
+            public void OnClickSubmitOnConnectDialogEvent() => throw new NotSupportedException();
+            public bool? ShowGeneralSettingsDialog() => throw new NotSupportedException();
+            public bool? ShowInternetProxySettingsDialog() => throw new NotSupportedException();
+            public bool? ShowSaveFileDialog(string fileName, string directory, out string filePath, string filter, string title) => throw new NotSupportedException();
+            public bool? ShowOpenFileDialog(string title, string filter, out string filePath) => throw new NotSupportedException();
+            public bool? ShowOpenDirectoryDialog(string title, out string directory) => throw new NotSupportedException();
+            public void ShowException(Exception exception) => throw new NotSupportedException();
+            public bool? ShowAboutDialog() => throw new NotSupportedException();
+            public bool? ShowSaveChangesConfirmation(string filename) => throw new NotSupportedException();
+            public bool? ShowActionConfirmationDialogWithCancel(string title, string message, string yes, string no, string cancel) => throw new NotSupportedException();
+            public bool? ShowQuestion(string title, string message, string yes, string no) => throw new NotSupportedException();
+            public void ShowHelp() => throw new NotSupportedException();
+            public bool? ShowUserNameSelectionDialog() => throw new NotSupportedException();
+            public bool? ShowPasswordDialog(string fileName, bool isRetry, out string password) => throw new NotSupportedException();
+            public bool? ShowCompareDocumentsDialog(string fileFilter, ICompareMode compareMode, out string first, out string second) => throw new NotSupportedException();
+            public bool? ShowRolePickerDialog(IEnumerable<Role> roles, out string result) => throw new NotSupportedException();
+        }
+    }
+}
