@@ -89,7 +89,8 @@ namespace Welletec.Pilot.PilotPDF.Signature
                     .ToList()
                 : ReadSignatureFiles();
             // Signatures whose content stream cannot be opened come out as null and are dropped.
-            return signatures.Select(Verify).Where(displayParams => displayParams != null).ToList();
+            return signatures.GroupBy(x => x.FilePath).SelectMany(file => file.Select(Verify))
+                .Where(displayParams => displayParams != null).ToList();
         }
 
         private IList<ImportedSignature> ReadSignatureFiles()
@@ -133,8 +134,8 @@ namespace Welletec.Pilot.PilotPDF.Signature
         }
 
         /// <summary>
-        /// The index is the signature's position in the list, which MakeSignId uses to tell apart
-        /// several signatures taken from the same file.
+        /// The index is the signature's position among those of its file, which MakeSignId uses to
+        /// tell apart several signatures taken from the same file.
         /// </summary>
         private SignatureDisplayParams Verify(ImportedSignature signature, int index)
         {
