@@ -88,39 +88,21 @@ namespace Welletec.Pilot.PilotPDF.Tests
             public void RunQueued() => _queued.ForEach(action => action());
         }
 
-        private class Dialogs : IDialogService
+        private class Dialogs : DialogServiceDouble
         {
             public readonly Queue Queue = new Queue();
             public readonly List<string> Errors = new List<string>();
             public List<string> OpenAnswer;
 
-            public IContextThreadDispatcher UiThreadDispatcher => Queue;
+            public override IContextThreadDispatcher UiThreadDispatcher => Queue;
 
-            public void ShowError(string message, string processName = null, object additionalContent = null) => Errors.Add(message);
+            public override void ShowError(string message, string processName = null, object additionalContent = null) => Errors.Add(message);
 
-            public bool? ShowOpenFileDialog(string title, string filter, string initialDirectory, out List<string> filePaths)
+            public override bool? ShowOpenFileDialog(string title, string filter, string initialDirectory, out List<string> filePaths)
             {
                 filePaths = OpenAnswer;
                 return true;
             }
-
-            public event EventHandler<EventArgs> ClickSubmitOnConnectDialogEvent { add { } remove { } }
-            public void OnClickSubmitOnConnectDialogEvent() => throw new NotSupportedException();
-            public bool? ShowGeneralSettingsDialog() => throw new NotSupportedException();
-            public bool? ShowInternetProxySettingsDialog() => throw new NotSupportedException();
-            public bool? ShowSaveFileDialog(string fileName, string directory, out string filePath, string filter, string title) => throw new NotSupportedException();
-            public bool? ShowOpenFileDialog(string title, string filter, out string filePath) => throw new NotSupportedException();
-            public bool? ShowOpenDirectoryDialog(string title, out string directory) => throw new NotSupportedException();
-            public void ShowException(Exception exception) => throw new NotSupportedException();
-            public bool? ShowAboutDialog() => throw new NotSupportedException();
-            public bool? ShowSaveChangesConfirmation(string filename) => throw new NotSupportedException();
-            public bool? ShowActionConfirmationDialogWithCancel(string title, string message, string yes, string no, string cancel) => throw new NotSupportedException();
-            public bool? ShowQuestion(string title, string message, string yes, string no) => throw new NotSupportedException();
-            public void ShowHelp() => throw new NotSupportedException();
-            public bool? ShowUserNameSelectionDialog() => throw new NotSupportedException();
-            public bool? ShowPasswordDialog(string fileName, bool isRetry, out string password) => throw new NotSupportedException();
-            public bool? ShowCompareDocumentsDialog(string fileFilter, ICompareMode compareMode, out string first, out string second) => throw new NotSupportedException();
-            public bool? ShowRolePickerDialog(IEnumerable<Role> roles, out string result) => throw new NotSupportedException();
         }
     }
 }

@@ -233,7 +233,7 @@ namespace Welletec.Pilot.PilotPDF.Tests
             public void SaveSettings() { }
         }
 
-        private class FakeDialogs : IDialogService
+        private class FakeDialogs : DialogServiceDouble
         {
             public bool? SaveChangesAnswer;
             public bool? SaveAsAnswer;
@@ -242,38 +242,19 @@ namespace Welletec.Pilot.PilotPDF.Tests
             public int PromptShown;
             public int SaveAsShown;
 
-            public bool? ShowSaveChangesConfirmation(string filename)
+            public override bool? ShowSaveChangesConfirmation(string filename)
             {
                 PromptShown++;
                 return SaveChangesAnswer;
             }
 
-            public bool? ShowSaveFileDialog(string fileName, string directory, out string filePath, string filter, string title)
+            public override bool? ShowSaveFileDialog(string fileName, string directory, out string filePath, string filter, string title)
             {
                 SaveAsShown++;
                 Filter = filter;
                 filePath = SaveAsPath;
                 return SaveAsAnswer;
             }
-
-            public event EventHandler<EventArgs> ClickSubmitOnConnectDialogEvent { add { } remove { } }
-            public IContextThreadDispatcher UiThreadDispatcher => null;
-            public void OnClickSubmitOnConnectDialogEvent() => throw new NotSupportedException();
-            public bool? ShowGeneralSettingsDialog() => throw new NotSupportedException();
-            public bool? ShowInternetProxySettingsDialog() => throw new NotSupportedException();
-            public bool? ShowOpenFileDialog(string title, string filter, out string filePath) => throw new NotSupportedException();
-            public bool? ShowOpenDirectoryDialog(string title, out string directory) => throw new NotSupportedException();
-            public bool? ShowOpenFileDialog(string title, string filter, string initialDirectory, out List<string> filePaths) => throw new NotSupportedException();
-            public void ShowException(Exception exception) => throw new NotSupportedException();
-            public void ShowError(string message, string processName = null, object additionalContent = null) => throw new NotSupportedException();
-            public bool? ShowAboutDialog() => throw new NotSupportedException();
-            public bool? ShowActionConfirmationDialogWithCancel(string title, string message, string yes, string no, string cancel) => throw new NotSupportedException();
-            public bool? ShowQuestion(string title, string message, string yes, string no) => throw new NotSupportedException();
-            public void ShowHelp() => throw new NotSupportedException();
-            public bool? ShowUserNameSelectionDialog() => throw new NotSupportedException();
-            public bool? ShowPasswordDialog(string fileName, bool isRetry, out string password) => throw new NotSupportedException();
-            public bool? ShowCompareDocumentsDialog(string fileFilter, ICompareMode compareMode, out string first, out string second) => throw new NotSupportedException();
-            public bool? ShowRolePickerDialog(IEnumerable<Role> roles, out string result) => throw new NotSupportedException();
         }
     }
 }

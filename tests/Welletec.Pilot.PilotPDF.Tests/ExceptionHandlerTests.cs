@@ -44,40 +44,21 @@ namespace Welletec.Pilot.PilotPDF.Tests
             Assert.Empty(dialogs.Exceptions);
         }
 
-        private class RecordingDialogs : IDialogService
+        private class RecordingDialogs : DialogServiceDouble
         {
             public readonly List<string> Errors = new List<string>();
             public readonly List<string> ProcessNames = new List<string>();
             public readonly List<object> Contents = new List<object>();
             public readonly List<Exception> Exceptions = new List<Exception>();
 
-            public void ShowException(Exception exception) => Exceptions.Add(exception);
+            public override void ShowException(Exception exception) => Exceptions.Add(exception);
 
-            public void ShowError(string message, string processName = null, object additionalContent = null)
+            public override void ShowError(string message, string processName = null, object additionalContent = null)
             {
                 Errors.Add(message);
                 ProcessNames.Add(processName);
                 Contents.Add(additionalContent);
             }
-
-            public event EventHandler<EventArgs> ClickSubmitOnConnectDialogEvent { add { } remove { } }
-            public IContextThreadDispatcher UiThreadDispatcher => null;
-            public void OnClickSubmitOnConnectDialogEvent() => throw new NotSupportedException();
-            public bool? ShowGeneralSettingsDialog() => throw new NotSupportedException();
-            public bool? ShowInternetProxySettingsDialog() => throw new NotSupportedException();
-            public bool? ShowSaveFileDialog(string fileName, string directory, out string filePath, string filter, string title) => throw new NotSupportedException();
-            public bool? ShowOpenFileDialog(string title, string filter, out string filePath) => throw new NotSupportedException();
-            public bool? ShowOpenDirectoryDialog(string title, out string directory) => throw new NotSupportedException();
-            public bool? ShowOpenFileDialog(string title, string filter, string initialDirectory, out List<string> filePaths) => throw new NotSupportedException();
-            public bool? ShowAboutDialog() => throw new NotSupportedException();
-            public bool? ShowSaveChangesConfirmation(string filename) => throw new NotSupportedException();
-            public bool? ShowActionConfirmationDialogWithCancel(string title, string message, string yes, string no, string cancel) => throw new NotSupportedException();
-            public bool? ShowQuestion(string title, string message, string yes, string no) => throw new NotSupportedException();
-            public void ShowHelp() => throw new NotSupportedException();
-            public bool? ShowUserNameSelectionDialog() => throw new NotSupportedException();
-            public bool? ShowPasswordDialog(string fileName, bool isRetry, out string password) => throw new NotSupportedException();
-            public bool? ShowCompareDocumentsDialog(string fileFilter, ICompareMode compareMode, out string first, out string second) => throw new NotSupportedException();
-            public bool? ShowRolePickerDialog(IEnumerable<Role> roles, out string result) => throw new NotSupportedException();
         }
     }
 }
