@@ -29,10 +29,6 @@ namespace Welletec.Pilot.VisualElements.Dialogs.Messagebox
 
         public string CancelButtonCaption { get; }
 
-        public bool IsYesPressed { get; set; }
-
         public bool IsNoPressed { get; set; }
-
-        public bool IsCancelPressed { get; set; }
     }
 }
