@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -15,6 +16,12 @@ namespace Welletec.Pilot.PilotPDF
     {
         public const string UPDATE_SERVER_URL = "https://updates.example/";
         private const string VERSIONS_LIST_FILE = "pilot-pdf_check_update_versions_list.xml";
+
+        /// <summary>
+        /// The update server, ending in "/": the appSettings entry "UpdateServerUrl" when the config
+        /// gives one, else UPDATE_SERVER_URL.
+        /// </summary>
+        private static string UpdateServerUrl => ConfigurationManager.AppSettings["UpdateServerUrl"] ?? UPDATE_SERVER_URL;
 
         private readonly Version _currentVersion;
         private readonly string _localUpdatePath;
@@ -52,7 +59,7 @@ namespace Welletec.Pilot.PilotPDF
 
         private Uri GetVersionUri()
         {
-            return new Uri($"{UPDATE_SERVER_URL}{GetCurrentPlatformName()}/{VERSIONS_LIST_FILE}");
+            return new Uri($"{UpdateServerUrl}{GetCurrentPlatformName()}/{VERSIONS_LIST_FILE}");
         }
 
         private static string GetCurrentPlatformName()
@@ -288,7 +295,7 @@ namespace Welletec.Pilot.PilotPDF
                 throw new InvalidOperationException(Properties.Resources.PilotUpdaterNullProvidedToPackageUri);
             }
 
-            var uriStringBuilder = new StringBuilder(UPDATE_SERVER_URL).Append(GetCurrentPlatformName()).Append("/");
+            var uriStringBuilder = new StringBuilder(UpdateServerUrl).Append(GetCurrentPlatformName()).Append("/");
             var repoName = GetRepoName(isBetaChannel);
             uriStringBuilder.Append(repoName).Append(App.Name).Append(version).Append(".zip");
 
