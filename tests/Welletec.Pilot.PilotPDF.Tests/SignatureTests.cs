@@ -90,8 +90,8 @@ namespace Welletec.Pilot.PilotPDF.Tests
         [Fact]
         public void FolderDocumentReadsTheSignaturesOfThePartShown()
         {
-            var first = Write("a.pdf", Encoding.ASCII.GetBytes("%PDF-1.4 first part"));
-            var second = Write("b.pdf", Encoding.ASCII.GetBytes("%PDF-1.4 second part"));
+            var first = Write("a.pdf", OnePagePdf("first part"));
+            var second = Write("b.pdf", OnePagePdf("second part"));
             Write("a.pdf.sig", Sign(File.ReadAllBytes(first), "Ann Lee"));
             Write("b.pdf.sig", Sign(File.ReadAllBytes(second), "Bob Roe"));
 
@@ -179,6 +179,26 @@ namespace Welletec.Pilot.PilotPDF.Tests
             var path = Path.Combine(_folder, name);
             File.WriteAllBytes(path, content);
             return path;
+        }
+
+        /// <summary>
+        /// A valid PDF of one empty page, told apart by a comment.
+        /// </summary>
+        private static byte[] OnePagePdf(string comment)
+        {
+            var objects = new[] { "<</Type/Catalog/Pages 2 0 R>>", "<</Type/Pages/Kids[3 0 R]/Count 1>>", "<</Type/Page/Parent 2 0 R/MediaBox[0 0 612 792]>>" };
+            var pdf = new StringBuilder("%PDF-1.4\n%" + comment + "\n");
+            var offsets = new List<int>();
+            for (var i = 0; i < objects.Length; i++)
+            {
+                offsets.Add(pdf.Length);
+                pdf.Append(i + 1).Append(" 0 obj").Append(objects[i]).Append("endobj\n");
+            }
+            var xref = pdf.Length;
+            pdf.Append("xref\n0 4\n0000000000 65535 f \n");
+            offsets.ForEach(offset => pdf.Append(offset.ToString("D10")).Append(" 00000 n \n"));
+            pdf.Append("trailer<</Size 4/Root 1 0 R>>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            return Encoding.ASCII.GetBytes(pdf.ToString());
         }
 
         private static void AddEntry(ZipArchive archive, string name, byte[] content)

@@ -1,19 +1,19 @@
 // Stand-in for Welletec.Pilot.XpsRender's FolderDocumentLoader (the maker's library is not
 // available): finds the PDF, XPS and OXPS files of a folder and its subfolders and reads their page
-// counts and sizes. XPS/OXPS pages are read from the package (System.IO.Packaging); PDF pages are
-// counted from the page objects and MediaBox found in the file's text (a PDF whose pages cannot be
-// found that way counts as one page of A4).
+// counts and sizes. XPS/OXPS pages are read from the package (System.IO.Packaging), PDF pages with
+// PdfPig.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.IO.Packaging;
 using System.Linq;
-using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows;
 using System.Xml.Linq;
+using UglyToad.PdfPig;
+using UglyToad.PdfPig.Core;
+using UglyToad.PdfPig.Exceptions;
 
 namespace Welletec.Pilot.XpsRender.Folder
 {
@@ -82,7 +82,8 @@ namespace Welletec.Pilot.XpsRender.Folder
             }
             catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException ||
                                        ex is System.Xml.XmlException || ex is InvalidOperationException ||
-                                       ex is ArgumentException || ex is UriFormatException)
+                                       ex is ArgumentException || ex is UriFormatException ||
+                                       ex is PdfDocumentFormatException || ex is PdfDocumentEncryptedException)
             {
                 return null;
             }
@@ -147,42 +148,13 @@ namespace Welletec.Pilot.XpsRender.Folder
             return width != null && height != null ? new Size(width.Value, height.Value) : A4;
         }
 
+        /// <summary>
+        /// The page sizes PdfPig reads, converted from points to 1/96 inch.
+        /// </summary>
         private static IReadOnlyList<Size> ReadPdfPageSizes(string path)
         {
-            var text = Encoding.GetEncoding("ISO-8859-1").GetString(File.ReadAllBytes(path));
-            if (!text.StartsWith("%PDF", StringComparison.Ordinal))
-                return null;
-
-            var defaultSize = ReadMediaBox(text) ?? A4;
-            var sizes = new List<Size>();
-            foreach (Match page in Regex.Matches(text, @"/Type\s*/Page(?![A-Za-z])"))
-            {
-                var objectEnd = text.IndexOf("endobj", page.Index, StringComparison.Ordinal);
-                var objectStart = text.LastIndexOf(" obj", page.Index, StringComparison.Ordinal);
-                var body = objectStart >= 0 && objectEnd > objectStart
-                    ? text.Substring(objectStart, objectEnd - objectStart)
-                    : string.Empty;
-                sizes.Add(ReadMediaBox(body) ?? defaultSize);
-            }
-            if (sizes.Count == 0)
-                sizes.Add(defaultSize);
-            return sizes;
-        }
-
-        /// <summary>
-        /// The first MediaBox of the text, converted from points to 1/96 inch.
-        /// </summary>
-        private static Size? ReadMediaBox(string text)
-        {
-            var match = Regex.Match(text, @"/MediaBox\s*\[\s*([-\d.]+)\s+([-\d.]+)\s+([-\d.]+)\s+([-\d.]+)\s*\]");
-            if (!match.Success)
-                return null;
-            var values = Enumerable.Range(1, 4).Select(i => ParseDouble(match.Groups[i].Value)).ToList();
-            if (values.Any(v => v == null))
-                return null;
-            var width = Math.Abs(values[2].Value - values[0].Value) * 96 / 72;
-            var height = Math.Abs(values[3].Value - values[1].Value) * 96 / 72;
-            return width > 0 && height > 0 ? new Size(width, height) : (Size?)null;
+            using (var document = PdfDocument.Open(path))
+                return document.GetPages().Select(page => new Size(page.Width * 96 / 72, page.Height * 96 / 72)).ToList();
         }
 
         private static double? ParseDouble(string text)
