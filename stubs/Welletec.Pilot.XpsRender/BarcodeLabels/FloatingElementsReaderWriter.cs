@@ -1,6 +1,6 @@
 // Stand-in for Welletec.Pilot.XpsRender's FloatingElementsReaderWriter (the maker's library is not
-// available): reads and writes the text labels and barcode parts (plain text) of a package, the
-// same parts the program's FileSaver writes.
+// available): reads the text labels and barcode parts (plain text) of a package, the same parts the
+// program's FileSaver writes.
 using System.IO;
 using System.IO.Packaging;
 using Welletec.Pilot.XpsRender.Tools;
@@ -25,17 +25,6 @@ namespace Welletec.Pilot.XpsRender.BarcodeLabels
             return Read(package, Constants.BARCODE_RELS_TYPE, Constants.BARCODE_PIECE_NAME, Constants.BARCODE_CONTENT_TYPE);
         }
 
-        public void WriteLabels(Package package, TextLabelList labels)
-        {
-            Write(package, labels.TextLabelListToString(), Constants.LABELS_RELS_TYPE, Constants.LABELS_PIECE_NAME,
-                Constants.LABELS_CONTENT_TYPE);
-        }
-
-        public void WriteBarcode(Package package, string barcode)
-        {
-            Write(package, barcode, Constants.BARCODE_RELS_TYPE, Constants.BARCODE_PIECE_NAME, Constants.BARCODE_CONTENT_TYPE);
-        }
-
         private static string Read(Package package, string relsType, string pieceName, string contentType)
         {
             if (!XpsTools.IsDataFileExist(package, relsType, pieceName, contentType))
@@ -44,15 +33,6 @@ namespace Welletec.Pilot.XpsRender.BarcodeLabels
             using (var reader = new StreamReader(stream))
             {
                 return reader.ReadToEnd();
-            }
-        }
-
-        private static void Write(Package package, string text, string relsType, string pieceName, string contentType)
-        {
-            using (var stream = XpsTools.GetStreamInPackage(package, relsType, pieceName, contentType, true))
-            using (var writer = new StreamWriter(stream))
-            {
-                writer.Write(text ?? string.Empty);
             }
         }
     }
