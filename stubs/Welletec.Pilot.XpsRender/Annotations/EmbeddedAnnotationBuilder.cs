@@ -1,7 +1,7 @@
 // Stand-in for Welletec.Pilot.XpsRender's EmbeddedAnnotationBuilder (the maker's library is not
 // available): the remarks stored in the document's own package. On creation it reads the
-// annotations part of an XPS document (the form the program's FileSaver writes); remarks added or
-// removed later through AddAnnotation/RemoveAnnotation are kept with them.
+// annotations part of an XPS document (the form the program's FileSaver writes); remarks the viewer
+// adds later through AddAnnotation are kept with them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -60,12 +60,6 @@ namespace Welletec.Pilot.XpsRender.Annotations
                 _annotations.RemoveAll(a => a.Id == annotation.Id);
                 _annotations.Add(annotation);
             }
-        }
-
-        public void RemoveAnnotation(Guid annotationId)
-        {
-            lock (_lock)
-                _annotations.RemoveAll(a => a.Id == annotationId);
         }
 
         private static List<AnnotationContainerWithAttributes> Read(DocumentContext context)
