@@ -1,7 +1,10 @@
 // Stand-in for the customised Prism's Microsoft.Practices.Prism.Commands.DelegateCommand (the maker's
 // fork is not available): an ICommand that runs its Action, asks its Func<bool> for CanExecute and
-// raises CanExecuteChanged on RaiseCanExecuteChanged; Caption, Hint and Icon are the fork's extras.
+// raises CanExecuteChanged on RaiseCanExecuteChanged, on the thread that made the command (raised from
+// another thread, it is posted to that thread's SynchronizationContext); Caption, Hint and Icon are the
+// fork's extras.
 using System;
+using System.Threading;
 using System.Windows.Input;
 
 namespace Microsoft.Practices.Prism.Commands
@@ -10,6 +13,8 @@ namespace Microsoft.Practices.Prism.Commands
     {
         private readonly Action _executeMethod;
         private readonly Func<bool> _canExecuteMethod;
+        private readonly SynchronizationContext _synchronizationContext = SynchronizationContext.Current;
+        private readonly Thread _thread = Thread.CurrentThread;
 
         public DelegateCommand(Action executeMethod)
             : this(executeMethod, null)
@@ -46,6 +51,12 @@ namespace Microsoft.Practices.Prism.Commands
 
         public void RaiseCanExecuteChanged()
         {
+            if (_synchronizationContext != null && Thread.CurrentThread != _thread)
+            {
+                _synchronizationContext.Post(state => CanExecuteChanged?.Invoke(this, EventArgs.Empty), null);
+                return;
+            }
+
             CanExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
 

@@ -1,7 +1,8 @@
 // Stand-in for Welletec.Pilot.VisualElements' FolderPicker (the maker's library is not available):
-// plain, the folder picker window is not part of the stand-in, so Show returns null as if the user
-// cancelled.
+// shows Windows Forms' folder dialog with the given title over the given owner window and returns the
+// chosen folder, or null when the user cancels.
 using System;
+using System.Windows.Forms;
 
 namespace Welletec.Pilot.VisualElements.Tools
 {
@@ -9,7 +10,20 @@ namespace Welletec.Pilot.VisualElements.Tools
     {
         public static string Show(IntPtr owner, string title = null)
         {
-            return null;
+            using (var dialog = new FolderBrowserDialog { Description = title })
+            {
+                return dialog.ShowDialog(new OwnerWindow(owner)) == DialogResult.OK ? dialog.SelectedPath : null;
+            }
+        }
+
+        private class OwnerWindow : IWin32Window
+        {
+            public OwnerWindow(IntPtr handle)
+            {
+                Handle = handle;
+            }
+
+            public IntPtr Handle { get; }
         }
     }
 }

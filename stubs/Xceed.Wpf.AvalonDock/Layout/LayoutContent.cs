@@ -1,25 +1,44 @@
 // Stand-in for Xceed.Wpf.AvalonDock's LayoutContent (the maker's library is not available):
-// a tab in the layout model with title, icon and content; activation and closing go through the
-// layout root and its docking manager, without any docking UI.
+// a tab in the layout model with title, icon and content, announcing the changes its tab shows;
+// activation and closing go through the layout root and its docking manager.
+using System.ComponentModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Markup;
 using System.Windows.Media;
 
 namespace Xceed.Wpf.AvalonDock.Layout
 {
     [ContentProperty(nameof(Content))]
-    public abstract class LayoutContent : LayoutElement
+    public abstract class LayoutContent : LayoutElement, INotifyPropertyChanged
     {
         private bool _isActive;
         private bool _isSelected;
+        private string _title;
+        private ImageSource _iconSource;
+        private bool _canClose = true;
 
-        public string Title { get; set; }
+        public event PropertyChangedEventHandler PropertyChanged;
 
-        public ImageSource IconSource { get; set; }
+        public string Title
+        {
+            get { return _title; }
+            set { _title = value; OnPropertyChanged(); }
+        }
+
+        public ImageSource IconSource
+        {
+            get { return _iconSource; }
+            set { _iconSource = value; OnPropertyChanged(); }
+        }
 
         public object Content { get; set; }
 
-        public bool CanClose { get; set; } = true;
+        public bool CanClose
+        {
+            get { return _canClose; }
+            set { _canClose = value; OnPropertyChanged(); }
+        }
 
         public bool CanFloat { get; set; } = true;
 
@@ -31,6 +50,7 @@ namespace Xceed.Wpf.AvalonDock.Layout
                 if (_isSelected == value)
                     return;
                 _isSelected = value;
+                OnPropertyChanged();
                 if (value && Parent is LayoutDocumentPane pane)
                 {
                     foreach (var sibling in pane.Children.Where(c => c != this))
@@ -76,20 +96,30 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
         /// <summary>
         /// Takes the content out of its pane first, so that nobody sees it active while it is
-        /// still there, then clears the root's active content if it was this.
+        /// still there; if it was the active one, the tab that takes its place in the pane (or the
+        /// pane's last) becomes active, and with none left the root has no active content.
         /// </summary>
         internal void RemoveFromParent()
         {
             var root = Root;
-            if (Parent is LayoutDocumentPane pane)
-                pane.Children.Remove(this);
+            var pane = Parent as LayoutDocumentPane;
+            var index = pane?.Children.IndexOf(this) ?? -1;
+            pane?.Children.Remove(this);
             Parent = null;
             _isSelected = false;
             if (!_isActive)
                 return;
             _isActive = false;
-            if (root != null && root.ActiveContent == this)
+            var next = pane?.Children.ElementAtOrDefault(index) ?? pane?.Children.LastOrDefault();
+            if (next != null)
+                next.IsActive = true;
+            else if (root != null && root.ActiveContent == this)
                 root.ActiveContent = null;
+        }
+
+        private void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }
