@@ -45,8 +45,9 @@ namespace Welletec.Pilot.PilotPDF.Signature
 
         public void OnSigningWithoutRequestCompleted(bool isCancelled, List<DigitalSignature> digitalSignature, List<GraphicLayerElement> graphicLayers, IBarcodeLabelContent barcodeLabelContent, Stream updatedStream)
         {
-            // Unlike OnSigningCompleted, this path has no cancel check and saves whatever it
-            // receives.
+            if (isCancelled)
+                return;
+
             _fileSaver.SaveSignatures(digitalSignature);
             ReassembleSignatures(_fileSaver.DigitalSignatures, _context);
             _onSignaturesLoadedListener.ReadAndCheckSignatures();

@@ -174,6 +174,21 @@ namespace Welletec.Pilot.PilotPDF.Tests
             }
         }
 
+        [Fact]
+        public void CancelledSigningWithoutRequestLeavesNothingToSave()
+        {
+            var saver = new FileSaver(null);
+            using (var context = new DocumentContext(XpsWriter.GetEmptyXps(new List<Size> { new Size(100, 100) }), new XpsDocumentStrategy()))
+            {
+                // As DocumentTabViewModel joins them: the factory hands the tab's saver to the listener.
+                var listener = new ViewerSignatureFactory(context, saver, null).GetSigningListener(new LoadedListener());
+
+                listener.OnSigningWithoutRequestCompleted(true, null, null, null, null);
+            }
+
+            Assert.False(saver.HasSignatures);
+        }
+
         private string Write(string name, byte[] content)
         {
             var path = Path.Combine(_folder, name);
