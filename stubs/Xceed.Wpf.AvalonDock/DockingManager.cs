@@ -37,8 +37,6 @@ namespace Xceed.Wpf.AvalonDock
                 _layout = value;
                 if (_layout != null)
                     _layout.Manager = this;
-                if (IsInitialized)
-                    ShowLayout();
             }
         }
 
@@ -86,7 +84,8 @@ namespace Xceed.Wpf.AvalonDock
         }
 
         /// <summary>
-        /// The panes of the layout's document pane group, side by side in one row.
+        /// The panes of the layout's document pane group, side by side in one row; the layout is
+        /// given in XAML, so it is shown once the manager is initialised.
         /// </summary>
         private void ShowLayout()
         {
