@@ -257,7 +257,21 @@ namespace Welletec.Pilot.PilotPDF
                         ShowDocument(filePath, signedDocument);
                     else
                         ShowDocument(filePath);
-                });
+                }).ContinueWith(OnOpenFailed, TaskContinuationOptions.OnlyOnFaulted);
+        }
+
+        /// <summary>
+        /// A load that throws, for example on a file that cannot be read, ends the opening state and
+        /// shows the error, as a folder without documents does.
+        /// </summary>
+        private void OnOpenFailed(Task load)
+        {
+            IsOpening = false;
+            DialogService.UiThreadDispatcher.BeginInvoke(new Action(() =>
+            {
+                XpsPreviewModel.XpsRenderViewModel.HideBlockingProgress();
+                DialogService.ShowError(load.Exception.InnerException.Message);
+            }));
         }
 
         /// <summary>
@@ -307,7 +321,7 @@ namespace Welletec.Pilot.PilotPDF
                 // Page tracking must be attached on the UI thread after the document is shown, so
                 // that the viewer raises page changes.
                 DialogService.UiThreadDispatcher.BeginInvoke(new Action(WatchShownPage));
-            });
+            }).ContinueWith(OnOpenFailed, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         /// <summary>

@@ -54,9 +54,9 @@ namespace Welletec.Pilot.PilotPDF
 
         private void SaveFile(string filepath)
         {
-            // FileMode.Create truncates the target before anything is written, so an exception in
-            // Process leaves the file on disk empty or partial.
-            using (FileStream outFile = File.Open(filepath, FileMode.Create,
+            // The target is opened first, so a locked file fails before Process runs; it is cut to
+            // the new length only after the copy, so an exception in Process leaves it as it was.
+            using (FileStream outFile = File.Open(filepath, FileMode.OpenOrCreate,
                                                   FileAccess.ReadWrite))
             {
                 DocumentContext context = _contentHost.GetCurrentDocumentContext();
@@ -65,6 +65,7 @@ namespace Welletec.Pilot.PilotPDF
                 // document.
                 _fileSaver.Process(context, true);
                 context.GetStream(DocumentUsageArea.DocumentSource).CopyTo(outFile);
+                outFile.SetLength(outFile.Position);
 
                 _contentHost.SetCurrentDocumentTitle(filepath);
             }

@@ -126,13 +126,14 @@ namespace Welletec.Pilot.PilotPDF
                     UpdateTextElementInFile(_barcodeToSave,
                         outStream, Constants.BARCODE_RELS_TYPE, Constants.BARCODE_PIECE_NAME, Constants.BARCODE_CONTENT_TYPE);
                 }
+
+                // Only a stream that every writer has finished becomes the current document source;
+                // when one throws, the source stays as it was.
+                outStream.Register();
             }
             finally 
             {
-                // Register runs even when a writer throws, so a partly updated stream still
-                // becomes the current document source; pending state is reset only when the caller
-                // asks.
-                outStream.Register();
+                // Pending state is reset only when the caller asks, even when a writer throws.
                 if (reset)
                     Reset();
             }
@@ -373,9 +374,9 @@ namespace Welletec.Pilot.PilotPDF
                     throw new SignatureException(Welletec.Pilot.XpsRender.Properties.Resources.DocumentNotSignWasErrorMessage + " : " + signRes.ToString());
                 }
             }
-            catch (Exception)
+            catch (Exception e) when (!(e is SignatureException))
             {
-                throw new SignatureException(Welletec.Pilot.XpsRender.Properties.Resources.DocumentNotSignWasErrorMessage);
+                throw new SignatureException(Welletec.Pilot.XpsRender.Properties.Resources.DocumentNotSignWasErrorMessage + " : " + e.Message);
             }
         }
 

@@ -143,6 +143,9 @@ namespace Welletec.Pilot.PilotPDF
                 using (var connection = new PilotUpdaterConnection())
                 {
                     var updateFileName = FindFirstUpdateFile();
+                    // FindFirstUpdateFile has already reported a missing package.
+                    if (updateFileName == null)
+                        return;
                     _packagePath = connection.UnzipPackage(updateFileName, _updatableApp.GetTag(), _updatableApp.GetPlatform());
                     // An empty path means the package held nothing for this tag and platform; the
                     // error is reported but the archive is still deleted below.

@@ -58,10 +58,11 @@ namespace Welletec.Pilot.PilotPDF
         {
             get
             {
-                // A null saved language counts as unchanged when the selection equals the current
-                // supported culture, which is what InitializeCultures falls back to.
+                // A saved language that is empty or not supported counts as unchanged when the
+                // selection equals the current supported culture, which is what InitializeCultures
+                // falls back to.
                 var newCulture = _selectedCulture.Name == _settingsProvider.Settings.Language
-                            || (_settingsProvider.Settings.Language == null && _selectedCulture.Name == ApplicationCultureInfo.GetCurrentCultureFromSupported().Name);
+                            || (!SupportedCultures.Any(x => x.Name == _settingsProvider.Settings.Language) && _selectedCulture.Name == ApplicationCultureInfo.GetCurrentCultureFromSupported().Name);
                 var newTheme = _selectedTheme == _settingsProvider.Settings.Theme;
 
                 // The restart warning appears when either language or theme differs from the saved

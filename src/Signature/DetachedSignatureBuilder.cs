@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Welletec.Pilot.PilotPDF.Signature
@@ -28,6 +29,8 @@ namespace Welletec.Pilot.PilotPDF.Signature
         private readonly ISignedDocumentSource _source;
         private readonly ISignaturesLoadedListener _loadedListener;
         private readonly DetachedSignatureVerifier _verifier = new DetachedSignatureVerifier();
+        private readonly object _readLock = new object();
+        private int _readCount;
 
         public DetachedSignatureBuilder(ISignedDocumentSource source, ISignaturesLoadedListener loadedListener)
         {
@@ -71,12 +74,21 @@ namespace Welletec.Pilot.PilotPDF.Signature
 
         /// <summary>
         /// Runs on a thread-pool thread, so the listener is called off the UI thread; overlapping
-        /// reads can finish in any order.
+        /// reads can finish in any order, and only the latest one is reported.
         /// </summary>
         private void Read()
         {
+            var read = Interlocked.Increment(ref _readCount);
             var taskFactory = new TaskFactory();
-            taskFactory.StartNew(() => { _loadedListener.OnSignaturesLoaded(ReadSignatures()); });
+            taskFactory.StartNew(() =>
+            {
+                var signatures = ReadSignatures();
+                lock (_readLock)
+                {
+                    if (read == _readCount)
+                        _loadedListener.OnSignaturesLoaded(signatures);
+                }
+            });
         }
 
         private IReadOnlyList<SignatureDisplayParams> ReadSignatures()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Packaging;
 using System.Linq;
 using System.Threading;
 using System.Windows;
@@ -56,6 +57,24 @@ namespace Welletec.Pilot.PilotPDF.Tests
             Assert.Equal("%PDF-1.4 scan", File.ReadAllText(dialogs.SaveAsPath));
             Assert.Equal(dialogs.SaveAsPath, host.Title);
             Assert.False(host.IsConvertedFile);
+        }
+
+        [Fact]
+        public void SaveThatFailsLeavesTheFileOnDiskAsItWas()
+        {
+            // The drawings part is damaged, so the drawings writer cannot read it back and Process throws.
+            var path = NewXps("damaged.xps");
+            using (var package = Package.Open(path, FileMode.Open, FileAccess.ReadWrite))
+            using (var writer = new StreamWriter(XpsTools.GetStreamInPackage(package, Constants.GRAPHIC_LAYER_RELS_TYPE,
+                       Constants.GRAPHIC_LAYER_PIECE_NAME, Constants.GRAPHIC_LAYER_CONTENT_TYPE, true)))
+                writer.Write("<damaged");
+            var before = File.ReadAllBytes(path);
+            var saver = new FileSaver(null);
+            new ViewerGraphicLayerFactory(saver, null).GetModifier().SaveGraphicLayerElement(new GraphicLayerElement { ElementId = Guid.NewGuid() });
+
+            Assert.ThrowsAny<InvalidOperationException>(() => new FileSaveManager(saver, Open(path), new FakeDialogs()).SaveFile());
+
+            Assert.Equal(before, File.ReadAllBytes(path));
         }
 
         [Fact]

@@ -115,6 +115,31 @@ namespace Welletec.Pilot.PilotPDF.Tests
         }
 
         [Fact]
+        public void AnEarlierReadThatFinishesLastDoesNotReplaceThePartShown()
+        {
+            var first = Write("a.pdf", OnePagePdf("first part"));
+            var second = Write("b.pdf", OnePagePdf("second part"));
+            Write("a.pdf.sig", Sign(File.ReadAllBytes(first), "Ann Lee"));
+            Write("b.pdf.sig", Sign(File.ReadAllBytes(second), "Bob Roe"));
+            var folder = FolderDocumentLoader.Load(_folder, FolderDocumentLoader.EnumerateDocuments(_folder),
+                CancellationToken.None, null, null);
+            var shown = new SlowFirstRead(new CurrentFolderDocument(folder));
+            var listener = new LoadedListener();
+            using (var context = new DocumentContext(XpsWriter.GetEmptyXps(folder.PageSizes.ToList()), new FolderDocumentStrategy(folder)))
+            using (var builder = new ViewerSignatureFactory(context, null, shown).GetBuilder(null, null, listener))
+            {
+                // The user turns to the second part while the first part's read is still running.
+                builder.CreateContextForSigning(context);
+                Assert.True(shown.Started.Wait(TimeSpan.FromSeconds(30)));
+                shown.Inner.ShowPage(1);
+                Assert.Equal("Bob Roe", Assert.Single(listener.Next()).SignerName);
+
+                shown.Release.Set();
+                Assert.False(listener.HasMore(TimeSpan.FromSeconds(2)));
+            }
+        }
+
+        [Fact]
         public void SignaturesOfAContainerAreCheckedAgainstItsDocument()
         {
             var content = Encoding.ASCII.GetBytes("%PDF-1.4 packed text");
@@ -281,10 +306,44 @@ namespace Welletec.Pilot.PilotPDF.Tests
             {
             }
 
+            public bool HasMore(TimeSpan wait) => _loaded.TryTake(out _, wait);
+
             public IReadOnlyList<SignatureDisplayParams> Next()
             {
                 Assert.True(_loaded.TryTake(out var signatures, TimeSpan.FromSeconds(30)), "no signatures were reported");
                 return signatures;
+            }
+        }
+
+        /// <summary>
+        /// A folder part whose first content read waits until Release is set.
+        /// </summary>
+        private class SlowFirstRead : ISignedDocumentSource
+        {
+            public readonly ManualResetEventSlim Started = new ManualResetEventSlim();
+            public readonly ManualResetEventSlim Release = new ManualResetEventSlim();
+            public readonly CurrentFolderDocument Inner;
+            private int _reads;
+
+            public SlowFirstRead(CurrentFolderDocument inner) => Inner = inner;
+
+            public string FilePath => Inner.FilePath;
+
+            public event EventHandler Changed
+            {
+                add => Inner.Changed += value;
+                remove => Inner.Changed -= value;
+            }
+
+            public Stream OpenContent()
+            {
+                var content = Inner.OpenContent();
+                if (Interlocked.Increment(ref _reads) == 1)
+                {
+                    Started.Set();
+                    Release.Wait();
+                }
+                return content;
             }
         }
 
