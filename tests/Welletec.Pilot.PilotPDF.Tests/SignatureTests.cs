@@ -90,14 +90,8 @@ namespace Welletec.Pilot.PilotPDF.Tests
         [Fact]
         public void FolderDocumentReadsTheSignaturesOfThePartShown()
         {
-            var first = Write("a.pdf", OnePagePdf("first part"));
-            var second = Write("b.pdf", OnePagePdf("second part"));
-            Write("a.pdf.sig", Sign(File.ReadAllBytes(first), "Ann Lee"));
-            Write("b.pdf.sig", Sign(File.ReadAllBytes(second), "Bob Roe"));
-
             // As DocumentTabViewModel.OpenFolder and OnViewPageChanged do.
-            var folder = FolderDocumentLoader.Load(_folder, FolderDocumentLoader.EnumerateDocuments(_folder),
-                CancellationToken.None, null, null);
+            var folder = TwoSignedParts();
             var shown = new CurrentFolderDocument(folder);
             var listener = new LoadedListener();
             using (var context = new DocumentContext(XpsWriter.GetEmptyXps(folder.PageSizes.ToList()), new FolderDocumentStrategy(folder)))
@@ -117,12 +111,7 @@ namespace Welletec.Pilot.PilotPDF.Tests
         [Fact]
         public void AnEarlierReadThatFinishesLastDoesNotReplaceThePartShown()
         {
-            var first = Write("a.pdf", OnePagePdf("first part"));
-            var second = Write("b.pdf", OnePagePdf("second part"));
-            Write("a.pdf.sig", Sign(File.ReadAllBytes(first), "Ann Lee"));
-            Write("b.pdf.sig", Sign(File.ReadAllBytes(second), "Bob Roe"));
-            var folder = FolderDocumentLoader.Load(_folder, FolderDocumentLoader.EnumerateDocuments(_folder),
-                CancellationToken.None, null, null);
+            var folder = TwoSignedParts();
             var shown = new SlowFirstRead(new CurrentFolderDocument(folder));
             var listener = new LoadedListener();
             using (var context = new DocumentContext(XpsWriter.GetEmptyXps(folder.PageSizes.ToList()), new FolderDocumentStrategy(folder)))
@@ -219,6 +208,19 @@ namespace Welletec.Pilot.PilotPDF.Tests
             var path = Path.Combine(_folder, name);
             File.WriteAllBytes(path, content);
             return path;
+        }
+
+        /// <summary>
+        /// A folder of two PDF parts, the first signed by Ann Lee, the second by Bob Roe.
+        /// </summary>
+        private FolderDocument TwoSignedParts()
+        {
+            var first = Write("a.pdf", OnePagePdf("first part"));
+            var second = Write("b.pdf", OnePagePdf("second part"));
+            Write("a.pdf.sig", Sign(File.ReadAllBytes(first), "Ann Lee"));
+            Write("b.pdf.sig", Sign(File.ReadAllBytes(second), "Bob Roe"));
+            return FolderDocumentLoader.Load(_folder, FolderDocumentLoader.EnumerateDocuments(_folder),
+                CancellationToken.None, null, null);
         }
 
         /// <summary>
