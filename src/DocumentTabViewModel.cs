@@ -461,8 +461,8 @@ namespace Welletec.Pilot.PilotPDF
             if (!isShowLoading)
                 XpsPreviewModel.XpsRenderViewModel.HideBlockingProgress();
 
-            var openButton = new ToolbarItem(_shell.FullScreenCommand) { AutomationId = "FullScreenCommand" };
-            XpsPreviewModel.XpsRenderViewModel.ToolbarManager.AddToolbarButton(openButton, true, false);
+            var fullscreenButton = new ToolbarItem(_shell.FullScreenCommand) { AutomationId = "FullScreenCommand" };
+            XpsPreviewModel.XpsRenderViewModel.ToolbarManager.AddToolbarButton(fullscreenButton, true, false);
             XpsPreviewModel.XpsRenderViewModel.OnDocumentLoaded += OnDocumentLoaded;
             XpsPreviewModel.XpsRenderViewModel.OnDocumentShown += OnDocumentShown;
             XpsPreviewModel.XpsRenderViewModel.OnMenuCreated += OnMenuCreated;

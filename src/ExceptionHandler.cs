@@ -12,7 +12,6 @@ namespace Welletec.Pilot.PilotPDF
 
         public ExceptionHandler(IDialogService dialogService)
         {
-            _dialogService = dialogService;
             if (dialogService == null)
                 throw new ArgumentNullException(nameof(dialogService));
             _dialogService = dialogService;
@@ -55,14 +54,14 @@ namespace Welletec.Pilot.PilotPDF
         /// A missing signing certificate shows its own dialog with the process name, instead of a
         /// generic error.
         /// </summary>
-        private bool ProcessCertificateExceptions(Exception innerException)
+        private bool ProcessCertificateExceptions(Exception exception)
         {
-            if (innerException is CertificateNotFoundException)
+            if (exception is CertificateNotFoundException)
             {
-                var context = new NoSigningCertificateDialog();
-                var noSigningCertificateException = innerException as CertificateNotFoundException;
+                var dialogContent = new NoSigningCertificateDialog();
+                var noSigningCertificateException = exception as CertificateNotFoundException;
                 _dialogService.ShowError(noSigningCertificateException.Message,
-                    noSigningCertificateException.ProcessName, context);
+                    noSigningCertificateException.ProcessName, dialogContent);
                 return true;
             }
 

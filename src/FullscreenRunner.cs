@@ -49,7 +49,7 @@ namespace Welletec.Pilot.PilotPDF
 
                 // The document bytes are copied into memory, so the new view does not share a
                 // stream with the one being closed.
-                var inmemoryData = IoUtils.CreateMemoryStream(_openedDocumentContext.GetStream(DocumentUsageArea.DocumentSource));
+                var inMemoryData = IoUtils.CreateMemoryStream(_openedDocumentContext.GetStream(DocumentUsageArea.DocumentSource));
 
                 _fullScreenViewModel = new MainViewModel(_mainViewModel.DialogService, isFullscreen: true, _mainViewModel.SettingsProvider);
                 _fullScreenViewModel.OnToggleFullscreenMode += OnToggleFullscreenMode;
@@ -57,7 +57,7 @@ namespace Welletec.Pilot.PilotPDF
                 // The view is created before the document is loaded into it, and the same saver is
                 // passed along so pending edits survive the switch.
                 _viewHandler.CreateAndShowFullscreenView(_fullScreenViewModel);
-                _fullScreenViewModel.CreateOpenDocumentContext(inmemoryData, saver, _mainViewModel.GetCurrentOpenedFile(), viewState);
+                _fullScreenViewModel.CreateOpenDocumentContext(inMemoryData, saver, _mainViewModel.GetCurrentOpenedFile(), viewState);
                 _fullScreenViewModel.SetCurrentOpenedFile(_currentOpenedFilePath);
             }
             else
@@ -68,7 +68,7 @@ namespace Welletec.Pilot.PilotPDF
                     _currentOpenedFilePath = _fullScreenViewModel.GetCurrentOpenedFile();
                 }
 
-                var inmemoryData = IoUtils.CreateMemoryStream(_openedDocumentContext.GetStream(DocumentUsageArea.DocumentSource));
+                var inMemoryData = IoUtils.CreateMemoryStream(_openedDocumentContext.GetStream(DocumentUsageArea.DocumentSource));
                 // The view state is captured before the fullscreen model is cleared, and the saver
                 // is taken before it is detached, so both are still available for the main view.
                 var viewState = _fullScreenViewModel.CaptureViewState();
@@ -82,7 +82,7 @@ namespace Welletec.Pilot.PilotPDF
                 _viewHandler.CloseFullscreenView();
                 _viewHandler.Show();
 
-                _mainViewModel.CreateOpenDocumentContext(inmemoryData, saver, _fullScreenViewModel.GetCurrentOpenedFile(), viewState);
+                _mainViewModel.CreateOpenDocumentContext(inMemoryData, saver, _fullScreenViewModel.GetCurrentOpenedFile(), viewState);
                 _mainViewModel.SetCurrentOpenedFile(_currentOpenedFilePath);
                 _fullScreenViewModel.Clear();
             }

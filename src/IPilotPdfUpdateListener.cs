@@ -40,7 +40,7 @@ namespace Welletec.Pilot.PilotPDF
         /// </summary>
         void DownloadInProgress(int percentage);
 
-        void DownloadUpdateError(string s);
+        void DownloadUpdateError(string errorMessage);
 
         void PilotPdfUpdateError(Exception exception);
     }

@@ -104,11 +104,11 @@ namespace Welletec.Pilot.PilotPDF
             // files or enter fullscreen.
             SettingsSerializer.Current.Restore(this);
 
-            var fullscreen = DataContext as MainViewModel;
-            if (fullscreen != null)
+            var viewModel = DataContext as MainViewModel;
+            if (viewModel != null)
             {
-                _fullscreenRunner = new FullscreenRunner(fullscreen, this);
-                fullscreen.OnToggleFullscreenMode += OnToggleFullscreenMode;
+                _fullscreenRunner = new FullscreenRunner(viewModel, this);
+                viewModel.OnToggleFullscreenMode += OnToggleFullscreenMode;
             }
 
             string[] commandLineParameters = System.Environment.GetCommandLineArgs();
@@ -117,7 +117,7 @@ namespace Welletec.Pilot.PilotPDF
             // which must be set before launch parameters run.
             reader.IsNeedOpenFile(commandLineParameters);
             PrinterOptions.IsShowVirtualPrinters = reader.IsShowVirtualPrinters;
-            fullscreen?.RunLaunchParameters(commandLineParameters);
+            viewModel?.RunLaunchParameters(commandLineParameters);
         }
 
         private void OnContentRendered(object sender, System.EventArgs eventArgs)

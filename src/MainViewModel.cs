@@ -207,7 +207,7 @@ namespace Welletec.Pilot.PilotPDF
         {
             var fullscreenCaption = (isFullscreen ? XpsRender.Properties.Resources.ExitFullscreen : XpsRender.Properties.Resources.Fullscreen) + XpsRender.Properties.Resources.MediaPlayer_f;
             var fullscreenIcon = isFullscreen ? Icons.Instance.FullScreenExitIcon : Icons.Instance.FullScreenIcon;
-            _toggleFullscreenCommand = new DelegateCommand(ToggleFullscreen, CanToggleFulscreen) { Caption = fullscreenCaption, Hint = fullscreenCaption, Icon = fullscreenIcon };
+            _toggleFullscreenCommand = new DelegateCommand(ToggleFullscreen, CanToggleFullscreen) { Caption = fullscreenCaption, Hint = fullscreenCaption, Icon = fullscreenIcon };
             _openFileCommand = new DelegateCommand(OpenFile, () => License.IsLicensed) { Caption = Resources.StartPageOpenFile, Hint = Resources.StartPageOpenFileHint, Icon = Icons.Instance.AttachDocumentIcon };
             _openFolderCommand = new DelegateCommand(OpenFolder, () => License.IsLicensed) { Caption = Resources.OpenFolder, Hint = Resources.OpenFolderHint, Icon = Icons.Instance.OpenFolderIcon };
             _closeFileCommand = new DelegateCommand(CloseFile, HasDocument) { Caption = Resources.Close, Hint = Resources.Close };
@@ -800,7 +800,7 @@ namespace Welletec.Pilot.PilotPDF
             // source, so its signatures stay tied to the original file.
             if (signature != null)
             {
-                document.Open(filePath, newSource, password, (ISignedDocumentSource)new AttachedSignatureDocumentSource(openedPath, signature));
+                document.Open(filePath, newSource, password, new AttachedSignatureDocumentSource(openedPath, signature));
                 return;
             }
 
@@ -853,7 +853,7 @@ namespace Welletec.Pilot.PilotPDF
             OnToggleFullscreenMode?.Invoke(this, EventArgs.Empty);
         }
 
-        private bool CanToggleFulscreen()
+        private bool CanToggleFullscreen()
         {
             // Fullscreen is disabled during a comparison, including while the manager waits for
             // the second document.

@@ -47,10 +47,10 @@ namespace Welletec.Pilot.PilotPDF
         {
             using (var updaterConnection = new PilotUpdaterConnection())
             {
-                var currentProccessId = Process.GetCurrentProcess().Id;
+                var currentProcessId = Process.GetCurrentProcess().Id;
                 var currentIdentity = WindowsIdentity.GetCurrent();
                 var currentUserName = currentIdentity == null ? string.Empty : currentIdentity.Name;
-                updaterConnection.StartUpdateClient(currentProccessId, currentUserName, updatableApp.GetApplicationPath(), updatePackagePath);
+                updaterConnection.StartUpdateClient(currentProcessId, currentUserName, updatableApp.GetApplicationPath(), updatePackagePath);
             }
         }
     }

@@ -120,11 +120,11 @@ namespace Welletec.Pilot.PilotPDF
             try
             {
                 var file = GetUpdatePackagePath(AvailableVersion);
-                var oldFile = GetTempUpdatePackagePath();
+                var tempFile = GetTempUpdatePackagePath();
 
                 if (this._fileSystem.IsFileExists(file))
                     this._fileSystem.DeleteFile(file);
-                this._fileSystem.RenameFile(oldFile, file);
+                this._fileSystem.RenameFile(tempFile, file);
 
                 this._updateListener.DownloadFinished();
             }
@@ -190,20 +190,20 @@ namespace Welletec.Pilot.PilotPDF
         {
             try
             {
-                XmlNode chanelNode = null;
-                var chanel = getRelease ? "releases" : "beta";
+                XmlNode channelNode = null;
+                var channel = getRelease ? "releases" : "beta";
                 var versionsList = new Dictionary<Version, DateTime>();
 
                 foreach (XmlNode node in root.ChildNodes)
                 {
-                    if (node.Name.Equals(chanel))
-                        chanelNode = node;
+                    if (node.Name.Equals(channel))
+                        channelNode = node;
                 }
 
-                foreach (XmlElement chlield in chanelNode.ChildNodes)
+                foreach (XmlElement child in channelNode.ChildNodes)
                 {
-                    versionsList.Add(Version.Parse(chlield.Attributes.GetNamedItem("id").Value),
-                        Convert.ToDateTime(chlield.Attributes.GetNamedItem("date").Value));
+                    versionsList.Add(Version.Parse(child.Attributes.GetNamedItem("id").Value),
+                        Convert.ToDateTime(child.Attributes.GetNamedItem("date").Value));
                 }
 
                 return versionsList;
@@ -214,9 +214,9 @@ namespace Welletec.Pilot.PilotPDF
             }
         }
 
-        public Version SelectAvailableVersion(Dictionary<Version, DateTime> VersionsList)
+        public Version SelectAvailableVersion(Dictionary<Version, DateTime> versions)
         {
-            var selectedVersion = VersionsList.OrderByDescending(version => version.Key).FirstOrDefault();
+            var selectedVersion = versions.OrderByDescending(version => version.Key).FirstOrDefault();
 
             return selectedVersion.Key;
         }
@@ -225,10 +225,10 @@ namespace Welletec.Pilot.PilotPDF
         {
             try
             {
-                var recentVersion = new XmlDocument();
-                recentVersion.XmlResolver = null;
-                recentVersion.LoadXml(xmlString);
-                var root = recentVersion.DocumentElement;
+                var versionsDocument = new XmlDocument();
+                versionsDocument.XmlResolver = null;
+                versionsDocument.LoadXml(xmlString);
+                var root = versionsDocument.DocumentElement;
                 var vList = GetVersionsDictionary(root, true);
                 var relVer = SelectAvailableVersion(vList);
 
@@ -299,8 +299,7 @@ namespace Welletec.Pilot.PilotPDF
             var repoName = GetRepoName(isBetaChannel);
             uriStringBuilder.Append(repoName).Append(App.Name).Append(version).Append(".zip");
 
-            var uri = new Uri(uriStringBuilder.ToString());
-            return uri;
+            return new Uri(uriStringBuilder.ToString());
         }
 
         /// <summary>

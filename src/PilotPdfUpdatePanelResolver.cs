@@ -4,9 +4,9 @@ namespace Welletec.Pilot.PilotPDF
 
     public class PilotPdfUpdatePanelResolver
     {
-        public PilotPdfUpdatePanelFields GetFields(PilotPdfUpdateStateEventArgs eventAruments, Version availableVersion, bool forcedCheck)
+        public PilotPdfUpdatePanelFields GetFields(PilotPdfUpdateStateEventArgs eventArguments, Version availableVersion, bool forcedCheck)
         {
-            var state = eventAruments.State;
+            var state = eventArguments.State;
             App.Logger.Info(typeof(PilotPdfUpdatePanelResolver).Name + Properties.Resources.AddedNewNotificationStatus + state);
 
             switch (state)
@@ -29,7 +29,7 @@ namespace Welletec.Pilot.PilotPDF
                     {
                         IsPanelVisible = true,
                         IsUpdateInProgress = true,
-                        Progress = eventAruments.Progress,
+                        Progress = eventArguments.Progress,
                         InfoMessage = string.Format(Properties.Resources.PilotClientUpdateIsRunning, availableVersion)
                     };
                 case PilotPdfUpdateState.DownloadFinished:
@@ -43,7 +43,7 @@ namespace Welletec.Pilot.PilotPDF
                     return new PilotPdfUpdatePanelFields
                     {
                         IsPanelVisible = true,
-                        ErrorMessage = eventAruments.ErrorMessage
+                        ErrorMessage = eventArguments.ErrorMessage
                     };
                 default:
                     throw new NotSupportedException(Properties.Resources.PilotUpdaterException + state);

@@ -37,7 +37,7 @@ namespace Welletec.Pilot.PilotPDF
 
         private readonly IPilotPdfUpdateManager _pilotPdfUpdateManager;
         private readonly IUpdatableApp _updatableApp;
-        private readonly IUpdatableViewer _updatableviewer;
+        private readonly IUpdatableViewer _updatableViewer;
         private readonly IApplicationSettingsProvider _settingsProvider;
         private readonly IPilotPdfUpdateListener _updateListener;
         private readonly PilotPdfUpdatePanelResolver _panelResolver;
@@ -98,7 +98,7 @@ namespace Welletec.Pilot.PilotPDF
           IPilotPdfUpdateListener updateListener)
         {
             _updatableApp = updatableApp;
-            _updatableviewer = viewer;
+            _updatableViewer = viewer;
             _settingsProvider = settingsProvider;
             PanelFields = new PilotPdfUpdatePanelFields();
             _currentPilotPdfVersion = ClientVersionExtension.GetFakeVersion() ?? Assembly.GetExecutingAssembly().GetName().Version;
@@ -110,8 +110,6 @@ namespace Welletec.Pilot.PilotPDF
             ClosePanelCommand = new DelegateCommand(ClosePanel);
             _updateListener = updateListener;
             _updateListener.PilotPdfUpdaterStateChanged += OnClientUpdateStateChanged;
-            // Built after the listener subscription, so state changes raised during the manager's
-            // own setup still reach this panel.
             _pilotPdfUpdateManager = new PilotPdfUpdateManager(updateListener, settingsProvider, _currentPilotPdfVersion, _updatableApp.GetLocalUpdatePath());
         }
 
@@ -180,7 +178,7 @@ namespace Welletec.Pilot.PilotPDF
                 }
                 // Shutdown starts only after the connection is disposed and only if
                 // StartUpdateClient did not throw.
-                _updatableviewer.BeginShutdown();
+                _updatableViewer.BeginShutdown();
             }
             catch (Exception ex)
             {
@@ -190,9 +188,7 @@ namespace Welletec.Pilot.PilotPDF
 
         private void ShowRecentChanges()
         {
-            // The cast requires the manager to be the concrete PilotPdfUpdateManager, which the
-            // constructor always creates.
-            var isBeta = ((PilotPdfUpdateManager)_pilotPdfUpdateManager).CheckBetaChannel;
+            var isBeta = _pilotPdfUpdateManager.CheckBetaChannel;
             Process.Start(String.Format(Resources.ReleaseNotesUrlFormat, Resources.ReleaseNotesRepoId, PilotPdfUpdateManager.GetRepoName(isBeta), Thread.CurrentThread.CurrentUICulture));
         }
 
@@ -213,15 +209,15 @@ namespace Welletec.Pilot.PilotPDF
             }
         }
 
-        private void OnClientUpdateStateChanged(object sender, PilotPdfUpdateStateEventArgs connectionStateEvent)
+        private void OnClientUpdateStateChanged(object sender, PilotPdfUpdateStateEventArgs stateEventArgs)
         {
             try
             {
                 // The forced flag is consumed by the first state change after a check, so later
                 // background events are treated as unforced.
-                PanelFields = _panelResolver.GetFields(connectionStateEvent, _pilotPdfUpdateManager.AvailableVersion, _forcedCheck);
+                PanelFields = _panelResolver.GetFields(stateEventArgs, _pilotPdfUpdateManager.AvailableVersion, _forcedCheck);
                 _forcedCheck = false;
-                UpdatePanelState = connectionStateEvent.State;
+                UpdatePanelState = stateEventArgs.State;
 
                 switch (UpdatePanelState)
                 {

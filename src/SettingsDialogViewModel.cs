@@ -61,13 +61,13 @@ namespace Welletec.Pilot.PilotPDF
                 // A saved language that is empty or not supported counts as unchanged when the
                 // selection equals the current supported culture, which is what InitializeCultures
                 // falls back to.
-                var newCulture = _selectedCulture.Name == _settingsProvider.Settings.Language
+                var isCultureUnchanged = _selectedCulture.Name == _settingsProvider.Settings.Language
                             || (!SupportedCultures.Any(x => x.Name == _settingsProvider.Settings.Language) && _selectedCulture.Name == ApplicationCultureInfo.GetCurrentCultureFromSupported().Name);
-                var newTheme = _selectedTheme == _settingsProvider.Settings.Theme;
+                var isThemeUnchanged = _selectedTheme == _settingsProvider.Settings.Theme;
 
                 // The restart warning appears when either language or theme differs from the saved
                 // settings, and disappears again if both are set back.
-                return !newCulture || !newTheme ? Resources.RestartRequired : null;
+                return !isCultureUnchanged || !isThemeUnchanged ? Resources.RestartRequired : null;
             }
         }
 
@@ -176,8 +176,8 @@ namespace Welletec.Pilot.PilotPDF
             SupportedCultures = ApplicationCultureInfo.GetSupportedCultures();
             // An empty or unknown saved language, for example one no longer supported, falls back
             // to the current culture chosen from the supported list.
-            var selectedThemeExists = !string.IsNullOrEmpty(language) && SupportedCultures.Any(x => x.Name == language);
-            SelectedCulture = selectedThemeExists
+            var isSavedLanguageSupported = !string.IsNullOrEmpty(language) && SupportedCultures.Any(x => x.Name == language);
+            SelectedCulture = isSavedLanguageSupported
                                   ? SupportedCultures.First(x => x.Name == language)
                                   : ApplicationCultureInfo.GetCurrentCultureFromSupported();
         }

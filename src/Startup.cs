@@ -31,7 +31,7 @@ namespace Welletec.Pilot.PilotPDF
         {
             AppDomain.CurrentDomain.UnhandledException += (sender, e) =>
             {
-                // Logging failures are ignored so the error box is still shown.
+                // I/O failures while logging are ignored so the error box is still shown.
                 try
                 {
                     Logger.Error(e.ExceptionObject);
@@ -51,7 +51,7 @@ namespace Welletec.Pilot.PilotPDF
                 }
                 System.Windows.MessageBox.Show(
                     Resources.UnexpectedError + Environment.NewLine + fatalError,
-                    "Pilot-PDF", // не учититываем локализацию, т.к, по сути, процесс неизвестно в каком состоянии
+                    ProductConsts.PRODUCT_NAME, // не учититываем локализацию, т.к, по сути, процесс неизвестно в каком состоянии
                     System.Windows.MessageBoxButton.OK,
                     System.Windows.MessageBoxImage.Hand);
             };

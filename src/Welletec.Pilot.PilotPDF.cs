@@ -26,11 +26,7 @@ namespace Welletec.Pilot.PilotPDF {
 
         private bool _closing;
         
-        #pragma warning disable 1591
-
         private static IDialogService DialogService;
-
-        #pragma warning restore 1591
 
         private SingleInstance _singleInstance;
         private MainView _mainView;
@@ -49,15 +45,12 @@ namespace Welletec.Pilot.PilotPDF {
         
         static App()
         {
-            var logger = App.Logger;
-            var localEnvironment = Welletec.Pilot.Common.LocalEnvironment.GetInfo();
-            logger.Info(localEnvironment);
-            var accentColor = Welletec.Pilot.Theme.AccentColor.Value;
-            Welletec.Pilot.Theme.ColorScheme.ColorScheme.Initialize(accentColor, Welletec.Pilot.Themes.ThemeNames.Standard);
-            Welletec.Pilot.VisualElements.Tools.LayoutSerializer.SetApplicationSettingsSerializer((Welletec.Pilot.Common.ISettingsSerializer)new Welletec.Pilot.Common.SettingsSerializer((Welletec.Pilot.Common.ISettingsStoreFactory)new Welletec.Pilot.Common.SettingsStoreFactory((Welletec.Pilot.Common.IUserNameProvider)null), (Welletec.Pilot.Common.IKnownTypeProvider)new Welletec.Pilot.VisualElements.Tools.VisualElementsKnownTypeProvider(), Welletec.Pilot.Common.SpecialDirectoryProvider.ProductName));
+            Logger.Info(Welletec.Pilot.Common.LocalEnvironment.GetInfo());
+            Welletec.Pilot.Theme.ColorScheme.ColorScheme.Initialize(Welletec.Pilot.Theme.AccentColor.Value, Welletec.Pilot.Themes.ThemeNames.Standard);
+            Welletec.Pilot.VisualElements.Tools.LayoutSerializer.SetApplicationSettingsSerializer(new Welletec.Pilot.Common.SettingsSerializer(new Welletec.Pilot.Common.SettingsStoreFactory(null), new Welletec.Pilot.VisualElements.Tools.VisualElementsKnownTypeProvider(), Welletec.Pilot.Common.SpecialDirectoryProvider.ProductName));
             // Setting ShowDuration to int.MaxValue for every DependencyObject keeps tooltips open
             // until the pointer leaves, instead of closing them after the default timeout.
-            ToolTipService.ShowDurationProperty.OverrideMetadata(typeof(System.Windows.DependencyObject), (PropertyMetadata)new FrameworkPropertyMetadata((object)int.MaxValue));
+            ToolTipService.ShowDurationProperty.OverrideMetadata(typeof(System.Windows.DependencyObject), new FrameworkPropertyMetadata(int.MaxValue));
         }
 
         public App()
@@ -426,13 +419,11 @@ namespace Welletec.Pilot.PilotPDF {
             var viewModel = new Welletec.Pilot.VisualElements.UpdateServerSettingsDialogViewModel(_settingsProvider.Settings.ProxyParams, view);
             view.ViewModel = viewModel;
 
-            bool result;
             // A null (closed) result counts as cancel, and settings are saved only on OK.
-            result = view.ShowDialog() == true;
+            var result = view.ShowDialog() == true;
             if (result)
             {
                 _settingsProvider.SaveSettings();
-                result = true;
             }
 
             return result;
