@@ -77,7 +77,7 @@ namespace Welletec.Pilot.PilotPDF
         {
             var filepath = _contentHost.GetCurrentOpenedFile();
             string saveFilePath;
-            // The dialog opens on the current file's name and folder; a null result means
+            // The dialog opens on the current file's name and folder; any result but true means
             // cancelled, and nothing is written.
             var res = _dialogService.ShowSaveFileDialog(Path.GetFileName(filepath), Path.GetDirectoryName(filepath), out saveFilePath,
                     GetSaveFilter(filepath), Constants.CursorPosition);

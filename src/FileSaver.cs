@@ -28,10 +28,10 @@ namespace Welletec.Pilot.PilotPDF
         private readonly List<Guid> _messagesToDelete = new List<Guid>();
         private readonly List<Guid> _annotationsToClearMessages = new List<Guid>();
         private readonly List<DAnnotationMessage> _annotationMessagesToSave = new List<DAnnotationMessage>();
-        private readonly List<GraphicLayerElement> _garphicLayerElementsToSave = new List<GraphicLayerElement>();
+        private readonly List<GraphicLayerElement> _graphicLayerElementsToSave = new List<GraphicLayerElement>();
 
         private bool _hasRotation;
-        private bool _annotationsToSave;
+        private bool _hasAnnotationChanges;
         private IAnnotationHandler _annotationHandler;
         private TextLabelList _labelsToSave;
         private string _barcodeToSave;
@@ -56,14 +56,14 @@ namespace Welletec.Pilot.PilotPDF
             {
                 // Message additions, deletions and clearings count as annotation changes, so any
                 // of them alone triggers the save prompt and the annotation rewrite.
-                return _annotationsToSave || _annotationMessagesToSave.Any() || _messagesToDelete.Any() ||
+                return _hasAnnotationChanges || _annotationMessagesToSave.Any() || _messagesToDelete.Any() ||
                        _annotationsToClearMessages.Any();
             }
         }
 
         public bool HasGraphicLayerElementsToSave
         {
-            get { return _garphicLayerElementsToSave != null && _garphicLayerElementsToSave.Any(); }
+            get { return _graphicLayerElementsToSave != null && _graphicLayerElementsToSave.Any(); }
         }
 
         public bool HasTextLabelsToSave => _labelsToSave.Any();
@@ -92,7 +92,7 @@ namespace Welletec.Pilot.PilotPDF
             // An empty sequence leaves the flag unchanged; it is never cleared here, only by
             // Reset.
             if (annotations.Any())
-                _annotationsToSave = true;
+                _hasAnnotationChanges = true;
         }
 
         public void Process(DocumentContext context, bool reset)
@@ -114,7 +114,7 @@ namespace Welletec.Pilot.PilotPDF
 
                 UpdateAnnotationsInFile(outStream);
 
-                if (_garphicLayerElementsToSave.Any())
+                if (_graphicLayerElementsToSave.Any())
                     UpdateGraphicLayerElementsInFile(outStream);
 
                 if (_labelsToSave.Any())
@@ -145,10 +145,10 @@ namespace Welletec.Pilot.PilotPDF
             {
                 using (var stream = XpsTools.GetStreamInPackage(pkg, relsType, dataFile, contentType, true))
                 {
-                    using (var writter = new StreamWriter(stream))
+                    using (var writer = new StreamWriter(stream))
                     {
-                        writter.Write(element);
-                        writter.Flush();
+                        writer.Write(element);
+                        writer.Flush();
                     }
                 }
             }
@@ -164,19 +164,19 @@ namespace Welletec.Pilot.PilotPDF
                     using (var stream = XpsTools.GetStreamInPackage(pkg, Constants.GRAPHIC_LAYER_RELS_TYPE, Constants.GRAPHIC_LAYER_PIECE_NAME,
                             Constants.GRAPHIC_LAYER_CONTENT_TYPE, false))
                     {
-                        var fileSaveObj = new XmlSerializer(typeof(GraphicLayerElementSaveObj));
+                        var serializer = new XmlSerializer(typeof(GraphicLayerElementSaveObj));
                         // If the stored part does not deserialize to the expected type, the method
                         // returns without writing and without clearing the pending elements.
-                        if (!(fileSaveObj.Deserialize(stream) is GraphicLayerElementSaveObj loadObject))
+                        if (!(serializer.Deserialize(stream) is GraphicLayerElementSaveObj loadObject))
                             return;
                         foreach (var oldGraphicLayerElement in loadObject.GraphicLayerElements)
                         {
                             // Elements already stored are kept unless a pending element has the
                             // same ElementId; for example, stored ids {1,2} plus pending {2,3} are
                             // written as 2 and 3 from memory, then 1 from the file.
-                            if (_garphicLayerElementsToSave.FirstOrDefault(f => f.ElementId.Equals(oldGraphicLayerElement.ElementId)) == null)
+                            if (_graphicLayerElementsToSave.FirstOrDefault(f => f.ElementId.Equals(oldGraphicLayerElement.ElementId)) == null)
                             {
-                                _garphicLayerElementsToSave.Add(oldGraphicLayerElement);
+                                _graphicLayerElementsToSave.Add(oldGraphicLayerElement);
                             }
                         }
                     }
@@ -184,16 +184,16 @@ namespace Welletec.Pilot.PilotPDF
                 using (var stream = XpsTools.GetStreamInPackage(pkg, Constants.GRAPHIC_LAYER_RELS_TYPE, Constants.GRAPHIC_LAYER_PIECE_NAME,
                             Constants.GRAPHIC_LAYER_CONTENT_TYPE, true))
                 {
-                    var fileSaveObj = new XmlSerializer(typeof(GraphicLayerElementSaveObj));
-                    fileSaveObj.Serialize(stream, new GraphicLayerElementSaveObj()
+                    var serializer = new XmlSerializer(typeof(GraphicLayerElementSaveObj));
+                    serializer.Serialize(stream, new GraphicLayerElementSaveObj()
                     {
-                        GraphicLayerElements = new List<GraphicLayerElement>(_garphicLayerElementsToSave)
+                        GraphicLayerElements = new List<GraphicLayerElement>(_graphicLayerElementsToSave)
                     });
                 }
             }
             // Pending drawings are dropped after a successful write, so a second Process call does
             // not write them again.
-            _garphicLayerElementsToSave.Clear();
+            _graphicLayerElementsToSave.Clear();
         }
 
         
@@ -201,47 +201,47 @@ namespace Welletec.Pilot.PilotPDF
         {
             using (var pkg = Package.Open(outStream, FileMode.Open, FileAccess.ReadWrite))
             {
-                var addOrDeleteMessage = XpsTools.IsDataFileExist(pkg, Constants.MESSAGE_RELS_TYPE, Constants.MESSAGE_PIECE_NAME,
+                var messagePartExists = XpsTools.IsDataFileExist(pkg, Constants.MESSAGE_RELS_TYPE, Constants.MESSAGE_PIECE_NAME,
                     Constants.MESSAGE_CONTENT_TYPE);
 
-                AnnotationMessages remessages = null;
-                if (addOrDeleteMessage)
+                AnnotationMessages storedMessages = null;
+                if (messagePartExists)
                 {
                     using (var stream = XpsTools.GetStreamInPackage(pkg, Constants.MESSAGE_RELS_TYPE, Constants.MESSAGE_PIECE_NAME,
                         Constants.MESSAGE_CONTENT_TYPE, false))
                     {
-                        remessages = AnnotationMessages.Deserialize(stream);
+                        storedMessages = AnnotationMessages.Deserialize(stream);
 
                         foreach (var annotationMessage in annotationMessages)
                         {
                             // Contains and Remove use the message's own equality, so an equal
                             // message is replaced by the newer instance rather than added twice.
-                            if (remessages.Messages.Contains(annotationMessage))
-                                remessages.Messages.Remove(annotationMessage);
-                            remessages.Messages.Add(annotationMessage);
+                            if (storedMessages.Messages.Contains(annotationMessage))
+                                storedMessages.Messages.Remove(annotationMessage);
+                            storedMessages.Messages.Add(annotationMessage);
                         }
                         // Deletions run after the additions, so a message that is both pending and
                         // deleted ends up removed.
                         foreach (var messageGuid in messagesToDelete)
                         {
-                            remessages.Messages.RemoveAll(m => m.Id.Equals(messageGuid));
+                            storedMessages.Messages.RemoveAll(m => m.Id.Equals(messageGuid));
                         }
                         foreach (var annotationId in _annotationsToClearMessages)
                         {
-                            remessages.Messages.RemoveAll(m => m.AnnotationId.Equals(annotationId));
+                            storedMessages.Messages.RemoveAll(m => m.AnnotationId.Equals(annotationId));
                         }
                     }
                 }
 
                 // With no stored message part, only the pending additions are written; deletions
                 // and clearings then have nothing to act on.
-                if (remessages == null)
-                    remessages = new AnnotationMessages { Messages = annotationMessages };
+                if (storedMessages == null)
+                    storedMessages = new AnnotationMessages { Messages = annotationMessages };
 
                 using (var stream = XpsTools.GetStreamInPackage(pkg, Constants.MESSAGE_RELS_TYPE, Constants.MESSAGE_PIECE_NAME,
                     Constants.MESSAGE_CONTENT_TYPE, true))
                 {
-                    remessages.Serialize(stream);
+                    storedMessages.Serialize(stream);
                 }
             }
 
@@ -264,8 +264,7 @@ namespace Welletec.Pilot.PilotPDF
                     var annotations = new DAnnotations();
                     foreach (var annotationWithAttrs in _annotationHandler.AnnotationBuilder.GetAnnotations())
                     {
-                        DAnnotation annotation = GetAnnotation(annotationWithAttrs);
-                        annotations.Annotations.Add(annotation);
+                        annotations.Annotations.Add(GetAnnotation(annotationWithAttrs));
                     }
                     annotations.Serialize(stream);
                 }
@@ -298,7 +297,7 @@ namespace Welletec.Pilot.PilotPDF
 
         public void DeleteAnnotation(Guid annotationId)
         {
-            _annotationsToSave = true;
+            _hasAnnotationChanges = true;
             _annotationMessagesToSave.RemoveAll(m => m.AnnotationId.Equals(annotationId));
             // The annotation's stored messages are marked for removal, and any pending messages
             // for it are dropped so they are not saved for a deleted annotation.
@@ -328,10 +327,10 @@ namespace Welletec.Pilot.PilotPDF
 
         public void SaveGraphicLayerElement(GraphicLayerElement graphicLayerElement)
         {
-            var oldElement = _garphicLayerElementsToSave.FirstOrDefault(e => e.ElementId == graphicLayerElement.ElementId);
+            var oldElement = _graphicLayerElementsToSave.FirstOrDefault(e => e.ElementId == graphicLayerElement.ElementId);
             if (oldElement != null)
-                _garphicLayerElementsToSave.Remove(oldElement);
-            _garphicLayerElementsToSave.Add(graphicLayerElement);
+                _graphicLayerElementsToSave.Remove(oldElement);
+            _graphicLayerElementsToSave.Add(graphicLayerElement);
         }
 
         public void SaveLabels(TextLabelList textLabelList)
@@ -386,13 +385,13 @@ namespace Welletec.Pilot.PilotPDF
             // throws while signatures are pending.
             HasSignatures = false;
             HasRotation = false;
-            _annotationsToSave = false;
+            _hasAnnotationChanges = false;
             DigitalSignatures.Clear();
             // Message lists are not cleared here; they are emptied only after a successful write
             // in UpdateMessagesInFile.
             _labelsToSave.Clear();
             _barcodeToSave = string.Empty;
-            _garphicLayerElementsToSave.Clear();
+            _graphicLayerElementsToSave.Clear();
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Welletec.Pilot.PilotPDF
 {
     /// <summary>
     /// Shows the application's dialogs. Methods returning bool? follow the WPF dialog result
-    /// convention, where null means the dialog was dismissed without an answer.
+    /// convention, where true means the dialog was accepted.
     /// </summary>
     public interface IDialogService
     {
@@ -45,7 +45,7 @@ namespace Welletec.Pilot.PilotPDF
         bool? ShowSaveChangesConfirmation(string filename);
 
         /// <summary>
-        /// A three-way answer where true is yes, false is no and null is cancel, so callers must
+        /// A three-way answer where true is yes, null is no and false is cancel, so callers must
         /// handle all three.
         /// </summary>
         bool? ShowActionConfirmationDialogWithCancel(string title, string message, string yesButtonCaption, string noButtonCaption, string cancelButtonCaption);

@@ -40,8 +40,8 @@ namespace Welletec.Pilot.PilotPDF
         void SaveSignatures(List<DigitalSignature> digitalSignatures);
 
         /// <summary>
-        /// Binds the saver to a document context. The reset flag controls whether state left from
-        /// an earlier document is cleared first.
+        /// Writes the pending changes into the context's document source. The reset flag controls
+        /// whether the pending state is cleared afterwards.
         /// </summary>
         void Process(DocumentContext context, bool reset);
 

@@ -16,14 +16,12 @@ namespace Welletec.Pilot.PilotPDF
 
         public IBarcodeLabelImporter GetImporter()
         {
-            var floatingElementsReaderWriter = new FloatingElementsReaderWriter();
-            return new BarcodeLabelImporter(floatingElementsReaderWriter);
+            return new BarcodeLabelImporter(new FloatingElementsReaderWriter());
         }
 
         public IBarcodeLabelImporter GetImporter(ProjectionsRepository.IObject source)
         {
-            var floatingElementsReaderWriter = new FloatingElementsReaderWriter();
-            return new BarcodeLabelImporter(floatingElementsReaderWriter);
+            return new BarcodeLabelImporter(new FloatingElementsReaderWriter());
         }
 
         public IBarcodeLabelsModifier GetModifier()

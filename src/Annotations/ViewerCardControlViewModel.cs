@@ -13,7 +13,7 @@ namespace Welletec.Pilot.PilotPDF.Annotations
 {
     /// <summary>
     /// View model for the single text field of the viewer card. Apart from Value, most card members
-    /// are fixed stubs.
+    /// return fixed values.
     /// </summary>
     internal class ViewerCardControlViewModel : PropertyChangedBase, ICardControlViewModel
     {

@@ -117,8 +117,7 @@ namespace Welletec.Pilot.PilotPDF.Annotations
 
         private void RaiseIsValidInputChanged()
         {
-            var handler = IsValidInputChanged;
-            handler?.Invoke(this, EventArgs.Empty);
+            IsValidInputChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

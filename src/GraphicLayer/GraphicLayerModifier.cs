@@ -4,7 +4,7 @@ using Welletec.Pilot.XpsRender.GraphicLayer;
 namespace Welletec.Pilot.PilotPDF.GraphicLayer
 {
     /// <summary>
-    /// Saves annotations through the file saver and announces each change; applying and deleting
+    /// Saves graphic-layer elements through the file saver and announces each change; applying and deleting
     /// are no-ops.
     /// </summary>
     internal class GraphicLayerModifier : IGraphicLayerModifier

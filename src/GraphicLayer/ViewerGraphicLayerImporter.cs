@@ -12,9 +12,9 @@ namespace Welletec.Pilot.PilotPDF.GraphicLayer
     partial class ViewerGraphicLayerImporter : IGraphicLayerImporter
     {
         // The same package part that FileSaver writes the graphic layers to.
-        private const string DataFolder = Constants.GRAPHIC_LAYER_RELS_TYPE;
-        private const string DataFileName = Constants.GRAPHIC_LAYER_PIECE_NAME;
-        private const string DataFileExtension = Constants.GRAPHIC_LAYER_CONTENT_TYPE;
+        private const string RelsType = Constants.GRAPHIC_LAYER_RELS_TYPE;
+        private const string PieceName = Constants.GRAPHIC_LAYER_PIECE_NAME;
+        private const string ContentType = Constants.GRAPHIC_LAYER_CONTENT_TYPE;
 
         private readonly IContextThreadDispatcher _dispatcher;
 
@@ -46,11 +46,11 @@ namespace Welletec.Pilot.PilotPDF.GraphicLayer
             // keeps it available.
             return context.UseOriginalPackage(package =>
                 {
-                    var haveAnnotation = XpsTools.IsDataFileExist(package, DataFolder, DataFileName, DataFileExtension);
+                    var hasGraphicLayerPart = XpsTools.IsDataFileExist(package, RelsType, PieceName, ContentType);
                     IList<GraphicLayerElement> graphicLayerElements = new List<GraphicLayerElement>(0);
-                    if (haveAnnotation)
+                    if (hasGraphicLayerPart)
                     {
-                        using (var stream = XpsTools.GetStreamInPackage(package, DataFolder, DataFileName, DataFileExtension, false))
+                        using (var stream = XpsTools.GetStreamInPackage(package, RelsType, PieceName, ContentType, false))
                         {
                             var serializer = new XmlSerializer(typeof(GraphicLayerElementSaveObj));
                             if (serializer.Deserialize(stream) is GraphicLayerElementSaveObj obj)
@@ -67,10 +67,10 @@ namespace Welletec.Pilot.PilotPDF.GraphicLayer
                             // stays empty and this loop does nothing.
                             foreach (var item in graphicLayerElements)
                             {
-                                var stream1 = packagingStrategy.GetPackageStream(item.ContentType, item.ContentId, false);
+                                var contentStream = packagingStrategy.GetPackageStream(item.ContentType, item.ContentId, false);
                                 // Each element's stream is copied into a memory stream before the
                                 // factory builds the content from it.
-                                item.GraphicLayerElementContent = factory.MakeContent(item.ContentType, IoUtils.CreateMemoryStream(stream1));
+                                item.GraphicLayerElementContent = factory.MakeContent(item.ContentType, IoUtils.CreateMemoryStream(contentStream));
                             }
                         }
                     }

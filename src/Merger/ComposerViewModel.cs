@@ -36,7 +36,7 @@ namespace Welletec.Pilot.PilotPDF.Merger
             // host; it only leaves through saving.
             var edit = new EditViewModel(dialogService, list, new ExceptionInvoker(),
                 new UsualPrintDialogFactory(), new ComposeSettings(), new DummyExtensionService(true),
-                contentProvider, progressHandler, (IProjectionsRepository)null, (IComposedDocumentReceiver)null);
+                contentProvider, progressHandler, null, null);
             SetModels(list, edit);
         }
 
