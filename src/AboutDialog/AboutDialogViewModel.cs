@@ -50,10 +50,10 @@ namespace Welletec.Pilot.PilotPDF.AboutDialog
                 _version = string.Format(Properties.Resources.VersionStringFormat, _version);
             }
 
-            var osPart1 = string.Format(Properties.Resources.OsNameStringFormat, new Computer().Info.OSFullName);
+            var osNameLine = string.Format(Properties.Resources.OsNameStringFormat, new Computer().Info.OSFullName);
             // Reports whether the operating system is 64-bit, not whether this process is.
-            var osPart2 = string.Format(Properties.Resources.OsTypeStringFormat, Environment.Is64BitOperatingSystem ? "64" : "32");
-            _osInfo = osPart1 + Environment.NewLine + osPart2;
+            var osTypeLine = string.Format(Properties.Resources.OsTypeStringFormat, Environment.Is64BitOperatingSystem ? "64" : "32");
+            _osInfo = osNameLine + Environment.NewLine + osTypeLine;
             _title = string.Format(Properties.Resources.AboutProgramFormat, productName);
             SupportLogLocationText = Properties.Resources.SupportProgramFormat;
             _showLicenseCommand = new DelegateCommand(ShowLicense);

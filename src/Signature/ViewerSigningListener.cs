@@ -18,13 +18,13 @@ namespace Welletec.Pilot.PilotPDF.Signature
     /// </summary>
     internal class ViewerSigningListener : ISigningListener
     {
-        private readonly ISignaturesLoadedListener _onSignaturesLoadedListener;
+        private readonly ISignaturesLoadedListener _signaturesLoadedListener;
         private readonly IFileSaver _fileSaver;
         private readonly DocumentContext _context;
 
         public ViewerSigningListener(ISignaturesLoadedListener signaturesLoadedListener, DocumentContext currentDocumentContext, IFileSaver saver)
         {
-            _onSignaturesLoadedListener = signaturesLoadedListener;
+            _signaturesLoadedListener = signaturesLoadedListener;
             _fileSaver = saver;
             _context = currentDocumentContext;
         }
@@ -38,7 +38,7 @@ namespace Welletec.Pilot.PilotPDF.Signature
             // the stream is rebuilt and only then re-read.
             _fileSaver.SaveSignatures(digitalSignature);
             ReassembleSignatures(_fileSaver.DigitalSignatures, _context);
-            _onSignaturesLoadedListener.ReadAndCheckSignatures();
+            _signaturesLoadedListener.ReadAndCheckSignatures();
         }
 
         public void AddDefinition(SignatureDisplayParams signDisplayParam, Stream xpsStreamForSigning) { }
@@ -50,7 +50,7 @@ namespace Welletec.Pilot.PilotPDF.Signature
 
             _fileSaver.SaveSignatures(digitalSignature);
             ReassembleSignatures(_fileSaver.DigitalSignatures, _context);
-            _onSignaturesLoadedListener.ReadAndCheckSignatures();
+            _signaturesLoadedListener.ReadAndCheckSignatures();
         }
 
         public Stream InjectContentBeforeSigning(IContextThreadDispatcher dispatcher, Stream documentStream, IList<GraphicLayerElement> graphicLayers, BarcodeLabelContent labelsContent)

@@ -212,7 +212,7 @@ namespace Welletec.Pilot.PilotPDF.Tabs
         {
             // Unsubscribe from the old snapshot before taking a new one, otherwise removed panes
             // stay subscribed and new panes would get a second handler.
-            UnSubscribeToChangesInDocumentPanes();
+            UnsubscribeFromChangesInDocumentPanes();
             _documentPanes = _layoutDocumentPaneGroup.Children.ToList();
             SubscribeToChangesInDocumentPanes();
             UpdateCloseAndFloatTabs();
@@ -263,7 +263,7 @@ namespace Welletec.Pilot.PilotPDF.Tabs
                 pane.ChildrenCollectionChanged += OnDocumentPaneChildrenCollectionChanged;
         }
 
-        private void UnSubscribeToChangesInDocumentPanes()
+        private void UnsubscribeFromChangesInDocumentPanes()
         {
             foreach (var pane in _documentPanes.OfType<LayoutDocumentPane>())
                 pane.ChildrenCollectionChanged -= OnDocumentPaneChildrenCollectionChanged;

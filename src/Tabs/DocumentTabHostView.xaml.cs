@@ -28,16 +28,16 @@ namespace Welletec.Pilot.PilotPDF.Tabs
 
         private static void OnViewModelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var c = (DocumentTabHostView) d;
+            var view = (DocumentTabHostView) d;
             var viewModel = (MainViewModel) e.NewValue;
             // Clearing the view model does not dispose the existing tab host.
             if (viewModel == null) return;
-            c.tabDockingManager.DataContext = viewModel;
+            view.tabDockingManager.DataContext = viewModel;
 
             // A new host is made on every non-null assignment; the old host's event subscriptions
             // are not removed.
-            c._tabHost = new DocumentTabHost(c.layoutDocumentPaneGroup, c.tabDockingManager);
-            viewModel.SetTabHost(c._tabHost);
+            view._tabHost = new DocumentTabHost(view.layoutDocumentPaneGroup, view.tabDockingManager);
+            viewModel.SetTabHost(view._tabHost);
         }
 
         protected override AutomationPeer OnCreateAutomationPeer()

@@ -6,8 +6,8 @@ using Xceed.Wpf.AvalonDock.Layout;
 namespace Welletec.Pilot.PilotPDF.Tabs
 {
     /// <summary>
-    /// Manages the document tabs inside the AvalonDock layout and must be disposed to release its
-    /// event subscriptions.
+    /// Manages the document tabs inside the AvalonDock layout and must be disposed to detach and
+    /// release the open documents.
     /// </summary>
     internal interface IDocumentTabHost : IDisposable
     {
@@ -58,13 +58,13 @@ namespace Welletec.Pilot.PilotPDF.Tabs
         LayoutDocumentPane GetActiveDocumentPane();
 
         /// <summary>
-        /// Returns a pane next to the main one, creating it if none exists yet, which is used for
-        /// side-by-side viewing.
+        /// Returns a pane other than the active one, creating it if none exists yet, which is used
+        /// for side-by-side viewing.
         /// </summary>
         LayoutDocumentPane GetOrCreateNeighbourPane();
 
         /// <summary>
-        /// Closes the active tab and does nothing else.
+        /// Closes the active tab unless it is the only one.
         /// </summary>
         void CloseActiveTab();
 

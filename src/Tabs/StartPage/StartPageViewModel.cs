@@ -24,43 +24,43 @@ namespace Welletec.Pilot.PilotPDF.Tabs.StartPage
         {
             _shell = shell;
 
-            var lastDocumentsCommands = new NewTabCommandGroup(System.Guid.Empty, Properties.Resources.StartPageActions);
+            var actionCommands = new NewTabCommandGroup(System.Guid.Empty, Properties.Resources.StartPageActions);
 
             // Every action uses IsLicensed as its can-execute check, so all four are disabled
             // until a licence is present.
-            lastDocumentsCommands.Commands.Add(new DelegateCommand(_shell.OpenFile, IsLicensed)
+            actionCommands.Commands.Add(new DelegateCommand(_shell.OpenFile, IsLicensed)
             {
                 Caption = Properties.Resources.StartPageOpenFile,
                 Hint = Properties.Resources.StartPageOpenFileHint,
                 Icon = Icons.Instance.AttachDocumentIcon
             });
 
-            lastDocumentsCommands.Commands.Add(new DelegateCommand(_shell.OpenFolder, IsLicensed)
+            actionCommands.Commands.Add(new DelegateCommand(_shell.OpenFolder, IsLicensed)
             {
                 Caption = Properties.Resources.OpenFolder,
                 Hint = Properties.Resources.OpenFolderHint,
                 Icon = Icons.Instance.OpenFolderIcon
             });
 
-            lastDocumentsCommands.Commands.Add(new DelegateCommand(_shell.CompareDocuments, IsLicensed)
+            actionCommands.Commands.Add(new DelegateCommand(_shell.CompareDocuments, IsLicensed)
             {
                 Caption = Properties.Resources.CompareDocuments,
                 Hint = Properties.Resources.CompareDocumentsHint,
                 Icon = Icons.Instance.CompareWithIcon
             });
 
-            lastDocumentsCommands.Commands.Add(new DelegateCommand(_shell.ComposeDocuments, IsLicensed)
+            actionCommands.Commands.Add(new DelegateCommand(_shell.ComposeDocuments, IsLicensed)
             {
                 Caption = Properties.Resources.ComposeDocuments,
                 Hint = Properties.Resources.ComposeDocumentsHint,
                 Icon = Icons.Instance.XpsMergerIcon
             });
 
-            CommandGroups = new[] { lastDocumentsCommands };
+            CommandGroups = new[] { actionCommands };
 
             // Keeps the commands so OnLicensePropertyChanged can re-query can-execute on each of
             // them when the licence changes.
-            _commands = lastDocumentsCommands.Commands.OfType<DelegateCommand>().ToList();
+            _commands = actionCommands.Commands.OfType<DelegateCommand>().ToList();
 
             // The shell's licence outlives this page; Detach must be called to drop this
             // subscription, or the page stays referenced.
