@@ -92,11 +92,16 @@ namespace CryptoProvider.CryptoAPI.Common
 
         internal static bool IsSelfSigned(X509Certificate certificate)
         {
-            if (!certificate.SubjectDN.Equivalent(certificate.IssuerDN))
+            return IsIssuerOf(certificate, certificate);
+        }
+
+        internal static bool IsIssuerOf(X509Certificate issuer, X509Certificate certificate)
+        {
+            if (!issuer.SubjectDN.Equivalent(certificate.IssuerDN))
                 return false;
             try
             {
-                certificate.Verify(certificate.GetPublicKey());
+                certificate.Verify(issuer.GetPublicKey());
                 return true;
             }
             catch (Exception)

@@ -18,15 +18,12 @@ namespace CryptoProvider.CryptoAPI.Common.SignatureValidators
         private const int MaxChainLength = 10;
         private readonly CmsSignedData _signedData;
 
-        internal SignatureValidator(CadesLevel cadesLevel, byte[] signature, byte[] content)
+        internal SignatureValidator(byte[] signature, byte[] content)
         {
-            CadesLevel = cadesLevel;
             _signedData = new CmsSignedData(new CmsProcessableByteArray(content), signature);
             var information = SigningUtils.GetFirstSigner(_signedData);
             Signer = new SignatureSigner(information, SigningUtils.GetSignerCertificate(_signedData, information));
         }
-
-        public CadesLevel CadesLevel { get; }
 
         public SignatureSigner Signer { get; }
 
@@ -88,7 +85,7 @@ namespace CryptoProvider.CryptoAPI.Common.SignatureValidators
                             : $"The root certificate \"{current.SubjectDN}\" is not trusted.";
                         return false;
                     }
-                    var issuer = candidates.Concat(trustedRoots).FirstOrDefault(c => IsIssuerOf(c, current));
+                    var issuer = candidates.Concat(trustedRoots).FirstOrDefault(c => SigningUtils.IsIssuerOf(c, current));
                     if (issuer == null)
                     {
                         message = $"The issuer certificate of \"{current.SubjectDN}\" was not found.";
@@ -102,21 +99,6 @@ namespace CryptoProvider.CryptoAPI.Common.SignatureValidators
             catch (Exception ex)
             {
                 message = ex.Message;
-                return false;
-            }
-        }
-
-        private static bool IsIssuerOf(X509Certificate issuer, X509Certificate certificate)
-        {
-            if (!issuer.SubjectDN.Equivalent(certificate.IssuerDN))
-                return false;
-            try
-            {
-                certificate.Verify(issuer.GetPublicKey());
-                return true;
-            }
-            catch (Exception)
-            {
                 return false;
             }
         }

@@ -10,7 +10,7 @@ namespace CryptoProvider.CryptoAPI.Common.SignatureValidators
         /// </summary>
         public static SignatureValidator GetValidator(CadesLevel cadesLevel, byte[] signature, byte[] content)
         {
-            return new SignatureValidator(cadesLevel, signature, content);
+            return new SignatureValidator(signature, content);
         }
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Windows.Threading;
 using Welletec.Pilot.Common;
+using Welletec.Pilot.Common.Utils;
 
 namespace Welletec.Pilot.ClientCore
 {
@@ -17,10 +18,7 @@ namespace Welletec.Pilot.ClientCore
 
         public void Invoke(Action action)
         {
-            if (_dispatcher.CheckAccess())
-                action();
-            else
-                _dispatcher.Invoke(action);
+            _dispatcher.RunSync(action);
         }
 
         public void BeginInvoke(Action action)

@@ -11,9 +11,11 @@ namespace Welletec.Pilot.Common
         {
         }
 
+        /// <summary>
+        /// This stand-in keeps every setting in the same place, whatever the store kind.
+        /// </summary>
         public SerializableSettingAttribute(StoreKind storeKind)
         {
-            StoreKind = storeKind;
         }
 
         /// <summary>
@@ -21,7 +23,5 @@ namespace Welletec.Pilot.Common
         /// ISupportSettingsSerialization.Convert.
         /// </summary>
         public int Version { get; set; }
-
-        public StoreKind StoreKind { get; }
     }
 }

@@ -13,10 +13,6 @@ namespace Welletec.Pilot.VisualElements.Controls
 {
     public class TreeViewControl : TreeView
     {
-        public static readonly DependencyProperty SelectionModeProperty =
-            DependencyProperty.Register(nameof(SelectionMode), typeof(SelectionMode), typeof(TreeViewControl),
-                new PropertyMetadata(SelectionMode.Single));
-
         public static readonly DependencyProperty RootNodeProperty =
             DependencyProperty.Register(nameof(RootNode), typeof(object), typeof(TreeViewControl),
                 new PropertyMetadata(null, (d, e) => ((TreeViewControl)d).ItemsSource = e.NewValue == null ? null : new[] { e.NewValue }));
@@ -30,11 +26,7 @@ namespace Welletec.Pilot.VisualElements.Controls
 
         public TreeViewControl ascTreeView => this;
 
-        public SelectionMode SelectionMode
-        {
-            get => (SelectionMode)GetValue(SelectionModeProperty);
-            set => SetValue(SelectionModeProperty, value);
-        }
+        public SelectionMode SelectionMode { get; set; }
 
         public object RootNode
         {

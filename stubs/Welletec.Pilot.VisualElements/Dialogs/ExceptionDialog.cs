@@ -1,6 +1,7 @@
 // Stand-in for Welletec.Pilot.VisualElements' ExceptionDialog (the maker's library is not available):
-// shows its DataContext, the ExceptionDialogViewModel: the title, the message, the details when there
-// are any (read-only, scrollable), the additional content when given, and a button that closes it.
+// shows its DataContext, the ExceptionDialogViewModel: the title, the message, the process name and the
+// details when there are any (read-only, scrollable), the additional content when given, and a button
+// that closes it.
 using System.Windows;
 using System.Windows.Controls;
 
@@ -28,6 +29,8 @@ namespace Welletec.Pilot.VisualElements.Dialogs
             Icon = model.Icon;
             var panel = new StackPanel { Margin = new Thickness(12) };
             panel.Children.Add(new TextBlock { Text = model.Message, TextWrapping = TextWrapping.Wrap });
+            if (!string.IsNullOrEmpty(model.ProcessName))
+                panel.Children.Add(new TextBlock { Text = model.ProcessName, Margin = new Thickness(0, 8, 0, 0) });
             if (model.AdditionalContent != null)
             {
                 panel.Children.Add(new ContentControl { Content = model.AdditionalContent, Margin = new Thickness(0, 8, 0, 0) });

@@ -14,8 +14,6 @@ namespace Welletec.Pilot.VisualElements.Dialogs
 
         public string ProcessName { get; set; }
 
-        public ExceptionLevel Level { get; set; }
-
         public ImageSource Icon { get; set; }
 
         public object AdditionalContent { get; set; }

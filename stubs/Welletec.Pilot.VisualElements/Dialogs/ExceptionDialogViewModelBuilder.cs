@@ -23,7 +23,6 @@ namespace Welletec.Pilot.VisualElements.Dialogs
                 Title = GetTitle(),
                 Message = exception?.Message,
                 Details = exception?.ToString(),
-                Level = ExceptionLevel.Error,
                 Icon = icon
             };
         }
@@ -35,7 +34,6 @@ namespace Welletec.Pilot.VisualElements.Dialogs
                 Title = GetTitle(),
                 Message = message,
                 ProcessName = processName,
-                Level = level,
                 Icon = icon,
                 AdditionalContent = additionalContent
             };

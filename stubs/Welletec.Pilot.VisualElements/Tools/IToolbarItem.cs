@@ -4,6 +4,5 @@ namespace Welletec.Pilot.VisualElements.Tools
 {
     public interface IToolbarItem
     {
-        string Name { get; }
     }
 }

@@ -16,7 +16,7 @@ namespace Welletec.Pilot.VisualElements.Tools
 
         public ToolbarItemBuilder AddButtonItem(string name)
         {
-            var item = new ToolbarItem(name) { AutomationId = name };
+            var item = new ToolbarItem(null) { AutomationId = name };
             _items.Add(item);
             return new ToolbarItemBuilder(item);
         }

@@ -11,13 +11,6 @@ namespace Welletec.Pilot.VisualElements.Tools
             Command = command;
         }
 
-        public ToolbarItem(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; set; }
-
         public string AutomationId { get; set; }
 
         public ICommand Command { get; set; }
@@ -27,6 +20,5 @@ namespace Welletec.Pilot.VisualElements.Tools
 
     public class ToolbarSeparator : IToolbarItem
     {
-        public string Name => null;
     }
 }

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.IO.Packaging;
 using System.Xml.Linq;
+using Welletec.Pilot.XpsRender.Tools;
 
 namespace Welletec.Pilot.XpsRender.BarcodeLabels
 {
@@ -23,8 +24,8 @@ namespace Welletec.Pilot.XpsRender.BarcodeLabels
             var result = new MemoryStream();
             using (var package = Package.Open(result, FileMode.Create, FileAccess.ReadWrite))
             {
-                var sequenceUri = PartUri("/FixedDocumentSequence.fdseq");
-                var documentUri = PartUri("/Documents/1/FixedDocument.fdoc");
+                var sequenceUri = XpsTools.GetPartUri("/FixedDocumentSequence.fdseq");
+                var documentUri = XpsTools.GetPartUri("/Documents/1/FixedDocument.fdoc");
 
                 var document = new XElement(Xps + "FixedDocument");
                 var documentPart = package.CreatePart(documentUri, DOCUMENT_CONTENT_TYPE, CompressionOption.Normal);
@@ -32,7 +33,7 @@ namespace Welletec.Pilot.XpsRender.BarcodeLabels
                 {
                     var width = Format(pageSizes[i].Width);
                     var height = Format(pageSizes[i].Height);
-                    var pageUri = PartUri("/Documents/1/Pages/" + (i + 1) + ".fpage");
+                    var pageUri = XpsTools.GetPartUri("/Documents/1/Pages/" + (i + 1) + ".fpage");
                     var pagePart = package.CreatePart(pageUri, PAGE_CONTENT_TYPE, CompressionOption.Normal);
                     Save(pagePart, new XElement(Xps + "FixedPage",
                         new XAttribute("Width", width),
@@ -52,11 +53,6 @@ namespace Welletec.Pilot.XpsRender.BarcodeLabels
             }
             result.Position = 0;
             return result;
-        }
-
-        private static Uri PartUri(string name)
-        {
-            return PackUriHelper.CreatePartUri(new Uri(name, UriKind.Relative));
         }
 
         private static string Format(double value)

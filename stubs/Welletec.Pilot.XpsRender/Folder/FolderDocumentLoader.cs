@@ -14,6 +14,7 @@ using System.Xml.Linq;
 using UglyToad.PdfPig;
 using UglyToad.PdfPig.Core;
 using UglyToad.PdfPig.Exceptions;
+using Welletec.Pilot.Common;
 
 namespace Welletec.Pilot.XpsRender.Folder
 {
@@ -22,9 +23,8 @@ namespace Welletec.Pilot.XpsRender.Folder
         /// <summary>
         /// The loader asks whether to go on each time this many more pages have been loaded.
         /// </summary>
-        public const int PAGES_BEFORE_ASKING = 1000;
+        private const int PAGES_BEFORE_ASKING = 1000;
 
-        private static readonly string[] Extensions = { ".pdf", ".xps", ".oxps" };
         private static readonly Size A4 = new Size(793.7, 1122.5);
 
         /// <summary>
@@ -35,15 +35,15 @@ namespace Welletec.Pilot.XpsRender.Folder
             if (string.IsNullOrEmpty(folderPath) || !Directory.Exists(folderPath))
                 return new List<string>();
             return Directory.EnumerateFiles(folderPath, "*", SearchOption.AllDirectories)
-                .Where(path => Extensions.Contains(Path.GetExtension(path), StringComparer.OrdinalIgnoreCase))
+                .Where(path => path.IsXpsOrPdfAlike() || path.IsOxpsAlike())
                 .OrderBy(path => path, StringComparer.OrdinalIgnoreCase)
                 .ToList();
         }
 
         /// <summary>
-        /// Reads the files in the given order. Files that cannot be read are left out. progress gets
-        /// the pages loaded so far after each file; askToKeepLoading gets the same count each time
-        /// PAGES_BEFORE_ASKING more pages have been loaded, and loading stops when it answers false.
+        /// Reads the files in the given order. Files that cannot be read are left out. askToKeepLoading
+        /// gets the pages loaded so far each time PAGES_BEFORE_ASKING more pages have been loaded, and
+        /// loading stops when it answers false. The program passes no cancellation and no progress.
         /// </summary>
         public static FolderDocument Load(string folderPath, IEnumerable<string> paths, CancellationToken cancellationToken,
             Action<int> progress, Func<int, bool> askToKeepLoading)
@@ -51,16 +51,13 @@ namespace Welletec.Pilot.XpsRender.Folder
             var parts = new List<FolderDocumentPart>();
             var pageCount = 0;
             var nextQuestion = PAGES_BEFORE_ASKING;
-            foreach (var path in paths ?? Enumerable.Empty<string>())
+            foreach (var path in paths)
             {
-                if (cancellationToken.IsCancellationRequested)
-                    break;
                 var sizes = ReadPageSizes(path);
                 if (sizes == null || sizes.Count == 0)
                     continue;
                 parts.Add(new FolderDocumentPart(path, pageCount, sizes));
                 pageCount += sizes.Count;
-                progress?.Invoke(pageCount);
                 if (pageCount >= nextQuestion)
                 {
                     if (askToKeepLoading != null && !askToKeepLoading(pageCount))
@@ -76,7 +73,7 @@ namespace Welletec.Pilot.XpsRender.Folder
         {
             try
             {
-                return string.Equals(Path.GetExtension(path), ".pdf", StringComparison.OrdinalIgnoreCase)
+                return path.IsPdfAlike()
                     ? ReadPdfPageSizes(path)
                     : ReadXpsPageSizes(path);
             }

@@ -9,10 +9,7 @@ namespace Welletec.Pilot.XpsRender.Folder
     {
         public FolderDocumentStrategy(FolderDocument document)
         {
-            Document = document;
         }
-
-        public FolderDocument Document { get; }
 
         public DocumentKind DocumentKind => DocumentKind.Folder;
     }

@@ -7,11 +7,8 @@ namespace Welletec.Pilot.XpsRender.GraphicLayer
 {
     public class GraphicElementContentFactory
     {
-        private readonly IContextThreadDispatcher _dispatcher;
-
         public GraphicElementContentFactory(IContextThreadDispatcher dispatcher)
         {
-            _dispatcher = dispatcher;
         }
 
         /// <summary>

@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.IO.Packaging;
+using Welletec.Pilot.XpsRender.Tools;
 
 namespace Welletec.Pilot.XpsRender.GraphicLayer
 {
@@ -19,26 +20,12 @@ namespace Welletec.Pilot.XpsRender.GraphicLayer
         }
 
         /// <summary>
-        /// With create the part is made (or emptied) and opened for writing; otherwise it is opened
-        /// for reading, or null is returned when it does not exist.
+        /// Opens the element's content part for reading; null when it does not exist. The program
+        /// only reads these parts, so create is not used.
         /// </summary>
         public Stream GetPackageStream(string contentType, Guid contentId, bool create)
         {
-            var partUri = PackUriHelper.CreatePartUri(new Uri(CONTENT_FOLDER + contentId.ToString("N"), UriKind.Relative));
-            if (!create)
-            {
-                if (!_package.PartExists(partUri))
-                    return null;
-                var access = _package.FileOpenAccess == FileAccess.Read ? FileAccess.Read : FileAccess.ReadWrite;
-                return _package.GetPart(partUri).GetStream(FileMode.Open, access);
-            }
-
-            var part = _package.PartExists(partUri)
-                ? _package.GetPart(partUri)
-                : _package.CreatePart(partUri, contentType, CompressionOption.Normal);
-            var stream = part.GetStream(FileMode.Create, FileAccess.ReadWrite);
-            stream.SetLength(0);
-            return stream;
+            return XpsTools.GetStreamInPackage(_package, null, CONTENT_FOLDER + contentId.ToString("N"), contentType, false);
         }
     }
 }

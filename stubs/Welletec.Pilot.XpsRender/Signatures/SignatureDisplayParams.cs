@@ -12,14 +12,11 @@ namespace Welletec.Pilot.XpsRender.Signatures
         {
             Id = id;
             CadesType = cadesType;
-            IsRequest = isRequest;
         }
 
         public Guid Id { get; }
 
         public CadesType CadesType { get; }
-
-        public bool IsRequest { get; }
 
         public bool IsSigned { get; set; }
 

@@ -9,6 +9,7 @@ using System.IO.Packaging;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using Welletec.Pilot.XpsRender.Tools;
 
 namespace Welletec.Pilot.XpsRender.Signatures
 {
@@ -21,16 +22,16 @@ namespace Welletec.Pilot.XpsRender.Signatures
         public const string SIGNATURE_CONTENT_TYPE = "application/vnd.openxmlformats-package.digital-signature-xmlsignature+xml";
         public const string CERTIFICATE_CONTENT_TYPE = "application/vnd.openxmlformats-package.digital-signature-certificate";
 
-        public static readonly Uri OriginUri = PartUri("/package/services/digital-signature/origin.psdor");
+        public static readonly Uri OriginUri = XpsTools.GetPartUri("/package/services/digital-signature/origin.psdor");
 
         public static Uri SignatureUri(Guid id)
         {
-            return PartUri("/package/services/digital-signature/xml-signature/" + id.ToString("N") + ".psdsxs");
+            return XpsTools.GetPartUri("/package/services/digital-signature/xml-signature/" + id.ToString("N") + ".psdsxs");
         }
 
         public static Uri CertificateUri(Guid id)
         {
-            return PartUri("/package/services/digital-signature/certificate/" + id.ToString("N") + ".cer");
+            return XpsTools.GetPartUri("/package/services/digital-signature/certificate/" + id.ToString("N") + ".cer");
         }
 
         public static PackagePart FindOrigin(Package package)
@@ -83,11 +84,6 @@ namespace Welletec.Pilot.XpsRender.Signatures
                 stream.CopyTo(copy);
                 return copy.ToArray();
             }
-        }
-
-        private static Uri PartUri(string name)
-        {
-            return PackUriHelper.CreatePartUri(new Uri(name, UriKind.Relative));
         }
     }
 }

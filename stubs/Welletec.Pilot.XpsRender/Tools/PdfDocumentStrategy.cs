@@ -1,5 +1,5 @@
 // Stand-in for Welletec.Pilot.XpsRender's PdfDocumentStrategy (the maker's library is not available):
-// marks a DocumentContext that holds a PDF and keeps the password it was opened with.
+// marks a DocumentContext that holds a PDF; the password it was opened with is for the renderer.
 using Welletec.Pilot.XpsRender.TileRender;
 
 namespace Welletec.Pilot.XpsRender.Tools
@@ -8,10 +8,7 @@ namespace Welletec.Pilot.XpsRender.Tools
     {
         public PdfDocumentStrategy(string password)
         {
-            Password = password;
         }
-
-        public string Password { get; }
 
         public DocumentKind DocumentKind => DocumentKind.Pdf;
     }

@@ -45,7 +45,7 @@ namespace Welletec.Pilot.XpsRender.Tools
             return stream;
         }
 
-        private static Uri GetPartUri(string pieceName)
+        internal static Uri GetPartUri(string pieceName)
         {
             return PackUriHelper.CreatePartUri(new Uri(pieceName, UriKind.Relative));
         }

@@ -74,10 +74,7 @@ namespace Welletec.Pilot.Common.Signatures
         {
             var folder = Path.Combine(SpecialDirectoryProvider.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            var contentName = string.IsNullOrEmpty(ContentName)
-                ? Path.GetFileNameWithoutExtension(filePath)
-                : ContentName;
-            var contentPath = Path.Combine(folder, contentName);
+            var contentPath = Path.Combine(folder, ContentName);
             File.WriteAllBytes(contentPath, Content);
             return contentPath;
         }

@@ -1,5 +1,5 @@
 // Stand-in for Welletec.Pilot.VisualElements' YesNoCancelMessageBoxModel (the maker's library is not
-// available): the message box's texts and buttons, and which button the view reports as pressed.
+// available): the message box's texts and button captions, and which button the view reports as pressed.
 using System.Windows;
 
 namespace Welletec.Pilot.VisualElements.Dialogs.Messagebox
@@ -11,7 +11,6 @@ namespace Welletec.Pilot.VisualElements.Dialogs.Messagebox
         {
             Title = title;
             Message = message;
-            Buttons = buttons;
             YesButtonCaption = yesButtonCaption;
             NoButtonCaption = noButtonCaption;
             CancelButtonCaption = cancelButtonCaption;
@@ -20,8 +19,6 @@ namespace Welletec.Pilot.VisualElements.Dialogs.Messagebox
         public string Title { get; }
 
         public string Message { get; }
-
-        public MessageBoxButton Buttons { get; }
 
         public string YesButtonCaption { get; }
 

@@ -16,12 +16,9 @@ namespace Welletec.Pilot.XpsMerger.ViewModels
 
         protected NodeBase(Guid id)
         {
-            Id = id;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
-
-        public Guid Id { get; }
 
         public string Title
         {
