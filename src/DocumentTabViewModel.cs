@@ -266,11 +266,16 @@ namespace Welletec.Pilot.PilotPDF
         /// </summary>
         private void OnOpenFailed(Task load)
         {
+            EndOpeningWithError(load.Exception.InnerException.Message);
+        }
+
+        private void EndOpeningWithError(string message)
+        {
             IsOpening = false;
             DialogService.UiThreadDispatcher.BeginInvoke(new Action(() =>
             {
                 XpsPreviewModel.XpsRenderViewModel.HideBlockingProgress();
-                DialogService.ShowError(load.Exception.InnerException.Message);
+                DialogService.ShowError(message);
             }));
         }
 
@@ -297,12 +302,7 @@ namespace Welletec.Pilot.PilotPDF
                 // leaves the tab on the start page instead of opening an empty document.
                 if (document.PageCount == 0)
                 {
-                    IsOpening = false;
-                    DialogService.UiThreadDispatcher.BeginInvoke(new Action(() =>
-                    {
-                        XpsPreviewModel.XpsRenderViewModel.HideBlockingProgress();
-                        DialogService.ShowError(Resources.OpenFolderNoDocuments);
-                    }));
+                    EndOpeningWithError(Resources.OpenFolderNoDocuments);
                     return;
                 }
 

@@ -59,10 +59,8 @@ namespace Welletec.Pilot.PilotPDF
             get
             {
                 // A saved language that is empty or not supported counts as unchanged when the
-                // selection equals the current supported culture, which is what InitializeCultures
-                // falls back to.
-                var isCultureUnchanged = _selectedCulture.Name == _settingsProvider.Settings.Language
-                            || (!SupportedCultures.Any(x => x.Name == _settingsProvider.Settings.Language) && _selectedCulture.Name == ApplicationCultureInfo.GetCurrentCultureFromSupported().Name);
+                // selection equals the culture InitializeCultures falls back to.
+                var isCultureUnchanged = _selectedCulture.Name == GetCultureToSelect(_settingsProvider.Settings.Language).Name;
                 var isThemeUnchanged = _selectedTheme == _settingsProvider.Settings.Theme;
 
                 // The restart warning appears when either language or theme differs from the saved
@@ -174,10 +172,15 @@ namespace Welletec.Pilot.PilotPDF
         private void InitializeCultures(string language)
         {
             SupportedCultures = ApplicationCultureInfo.GetSupportedCultures();
+            SelectedCulture = GetCultureToSelect(language);
+        }
+
+        private CultureInfo GetCultureToSelect(string language)
+        {
             // An empty or unknown saved language, for example one no longer supported, falls back
             // to the current culture chosen from the supported list.
             var isSavedLanguageSupported = !string.IsNullOrEmpty(language) && SupportedCultures.Any(x => x.Name == language);
-            SelectedCulture = isSavedLanguageSupported
+            return isSavedLanguageSupported
                                   ? SupportedCultures.First(x => x.Name == language)
                                   : ApplicationCultureInfo.GetCurrentCultureFromSupported();
         }
