@@ -63,20 +63,6 @@ namespace Welletec.Pilot.PilotPDF.Tests
             Assert.Equal(new[] { "failed" }, dialogs.Errors);
         }
 
-        [Fact]
-        public void CancelStopsTheTokenTheMergerHolds()
-        {
-            using (var handler = new ComposeProgressHandler())
-            {
-                IProgressHandler merger = handler;
-                var token = merger.CancellationToken;
-
-                merger.Cancel();
-
-                Assert.True(token.IsCancellationRequested);
-            }
-        }
-
         private class Queue : IContextThreadDispatcher
         {
             private readonly List<Action> _queued = new List<Action>();

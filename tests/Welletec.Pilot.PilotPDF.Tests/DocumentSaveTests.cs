@@ -48,7 +48,7 @@ namespace Welletec.Pilot.PilotPDF.Tests
         {
             var source = Path.Combine(_dir, "scan.pdf");
             File.WriteAllText(source, "%PDF-1.4 scan");
-            var host = new FakeHost { File = source, IsConvertedFile = true, Context = new DocumentContext(new MemoryStream(File.ReadAllBytes(source)), new PdfDocumentStrategy(null)) };
+            var host = new ContentHostDouble { File = source, IsConvertedFile = true, Context = new DocumentContext(new MemoryStream(File.ReadAllBytes(source)), new PdfDocumentStrategy(null)) };
             var dialogs = new FakeDialogs { SaveAsAnswer = true, SaveAsPath = Path.Combine(_dir, "saved.pdf") };
 
             new FileSaveManager(new FileSaver(null), host, dialogs).SaveFile();
@@ -142,7 +142,7 @@ namespace Welletec.Pilot.PilotPDF.Tests
             var saver = new FileSaver(handler);
             var dialogs = new FakeDialogs();
             var factory = new ViewerAnnotationFactory(saver, dialogs);
-            var proxy = new ViewerAnnotationProxy(new FakeSettings("Ann Lee"), dialogs);
+            var proxy = new ViewerAnnotationProxy(new SettingsProviderDouble { Settings = { UserName = "Ann Lee" } }, dialogs);
             // As the preview does when it shows a document.
             var builder = (EmbeddedAnnotationBuilder)factory.GetBuilder(null, proxy, host.Context);
             handler.AnnotationBuilder = builder;
@@ -157,7 +157,7 @@ namespace Welletec.Pilot.PilotPDF.Tests
             factory.GetModifier().SaveToDb(new[] { remark });
             new FileSaveManager(saver, host, dialogs).SaveFile();
 
-            var other = new ViewerAnnotationProxy(new FakeSettings("Bob"), dialogs);
+            var other = new ViewerAnnotationProxy(new SettingsProviderDouble { Settings = { UserName = "Bob" } }, dialogs);
             factory.GetBuilder(null, other, Open(path).Context);
             Assert.Equal("Check the scale", ((IObjectCard)other.GetObjectCard(remark.Id, -1, false, false)).ViewModelCollection.Single().Value);
             Assert.False(other.CanUserEdit(remark.Id));
@@ -166,7 +166,7 @@ namespace Welletec.Pilot.PilotPDF.Tests
         [Fact]
         public void EachRemarkKindHasItsOwnColour()
         {
-            var kinds = new ViewerAnnotationProxy(new FakeSettings("Ann"), new FakeDialogs()).GetAvailableAnnotationTypes().Single().Kinds;
+            var kinds = new ViewerAnnotationProxy(new SettingsProviderDouble { Settings = { UserName = "Ann" } }, new FakeDialogs()).GetAvailableAnnotationTypes().Single().Kinds;
 
             Assert.Equal(kinds.Count, kinds.Select(k => k.Color).Distinct().Count());
         }
@@ -227,29 +227,9 @@ namespace Welletec.Pilot.PilotPDF.Tests
         }
 
         // As DocumentTabViewModel.CreateDocumentContext opens a file: read into memory, file closed.
-        private static FakeHost Open(string path)
+        private static ContentHostDouble Open(string path)
         {
-            return new FakeHost { File = path, Context = new DocumentContext(new MemoryStream(File.ReadAllBytes(path)), new XpsDocumentStrategy()) };
-        }
-
-        private class FakeHost : ISavableContentHost
-        {
-            public string File;
-            public DocumentContext Context;
-            public string Title;
-
-            public bool IsConvertedFile { get; set; }
-            public string GetCurrentOpenedFile() => File;
-            public void SetCurrentDocumentTitle(string filePath) => Title = filePath;
-            public DocumentContext GetCurrentDocumentContext() => Context;
-        }
-
-        private class FakeSettings : IApplicationSettingsProvider
-        {
-            public FakeSettings(string userName) => Settings = new ApplicationSettings { UserName = userName };
-
-            public ApplicationSettings Settings { get; }
-            public void SaveSettings() { }
+            return new ContentHostDouble { File = path, Context = new DocumentContext(new MemoryStream(File.ReadAllBytes(path)), new XpsDocumentStrategy()) };
         }
 
         private class FakeDialogs : DialogServiceDouble

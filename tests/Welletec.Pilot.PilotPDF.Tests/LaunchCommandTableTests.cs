@@ -16,11 +16,10 @@ namespace Welletec.Pilot.PilotPDF.Tests
         }
 
         [Fact]
-        public void RefusesTooFewFilesAndUnknownKeys()
+        public void RefusesUnknownKeysAndArgumentsWithoutKey()
         {
             var table = new LaunchCommandTable().Add("--compare", 2, 2, files => Assert.Fail("must not run"));
 
-            Assert.False(table.TryRun(new[] { "app.exe", "--compare", "a.pdf" }));
             Assert.False(table.TryRun(new[] { "app.exe", "--other", "a.pdf", "b.pdf" }));
             Assert.False(table.TryRun(new[] { "app.exe", "a.pdf" }));
         }

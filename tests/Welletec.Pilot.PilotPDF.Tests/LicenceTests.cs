@@ -21,7 +21,7 @@ namespace Welletec.Pilot.PilotPDF.Tests
         [Fact]
         public void StartupLoginIsRefusedWithTheNotFoundReason()
         {
-            var settings = new SettingsProvider().Settings;
+            var settings = new SettingsProviderDouble().Settings;
 
             Task<LicenseResult> login = PilotPdfLicense.BeginStartupLogin(settings);
 
@@ -40,7 +40,7 @@ namespace Welletec.Pilot.PilotPDF.Tests
         [Fact]
         public async Task CheckAndRetryInTheNoLicenseWindowStayRefused()
         {
-            var provider = new SettingsProvider();
+            var provider = new SettingsProviderDouble();
             LicenseResult failure = PilotPdfLicense.Check(provider.Settings);
             Assert.False(failure.IsOk);
             Assert.False(PilotPdfLicense.IsLoggedIn);
@@ -83,7 +83,7 @@ namespace Welletec.Pilot.PilotPDF.Tests
         [Fact]
         public void SavedServersAndTheEnvironmentGoIntoTheLoginVisibility()
         {
-            var provider = new SettingsProvider();
+            var provider = new SettingsProviderDouble();
             var dialog = new LicenseServerViewModel(provider) { Servers = " tcp@a ; tcp@b;;", DetectServer = false };
             bool saved = false;
             dialog.Saved += (sender, args) => saved = true;
@@ -186,7 +186,7 @@ namespace Welletec.Pilot.PilotPDF.Tests
 
             Assert.False(await PilotPdfLicense.RunLicenseWizard());
 
-            var window = new NoLicenseViewModel(new SettingsProvider(), new LicenseResult(27, REFUSAL), false, () => false);
+            var window = new NoLicenseViewModel(new SettingsProviderDouble(), new LicenseResult(27, REFUSAL), false, () => false);
             window.WizardCommand.Execute(null);
             Assert.Equal(string.Format(Resources.LicenseWizardNotFound, PilotPdfLicense.LicenseWizardPath), window.Details);
         }
@@ -208,13 +208,6 @@ namespace Welletec.Pilot.PilotPDF.Tests
             };
             window.PropertyChanged += handler;
             return idle.Task;
-        }
-
-        private sealed class SettingsProvider : IApplicationSettingsProvider
-        {
-            public ApplicationSettings Settings { get; } = new ApplicationSettings();
-            public int Saves { get; private set; }
-            public void SaveSettings() => Saves++;
         }
     }
 }

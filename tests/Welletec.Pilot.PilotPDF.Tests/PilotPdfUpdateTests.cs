@@ -53,18 +53,6 @@ namespace Welletec.Pilot.PilotPDF.Tests
             Directory.Delete(_dir, true);
         }
 
-        [Fact]
-        public void ANewerReleaseIsAnnouncedWithItsVersion()
-        {
-            _files[ListPath] = Encoding.UTF8.GetBytes(Releases + "</versions>");
-            var manager = Manager(beta: false);
-
-            manager.CheckIfClientIsUpToDate();
-
-            Assert.Equal(PilotPdfUpdateState.NewReleaseAvailable, Outcome().State);
-            Assert.Equal(new Version(15, 1, 0), manager.AvailableVersion);
-        }
-
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -106,13 +94,15 @@ namespace Welletec.Pilot.PilotPDF.Tests
             _files["/" + Platform + "/releases/pilotpdf-15.1.0.zip"] = zip;
             var manager = Manager(beta: false);
             manager.CheckIfClientIsUpToDate();
-            Outcome();
+            Assert.Equal(PilotPdfUpdateState.NewReleaseAvailable, Outcome().State);
+            Assert.Equal(new Version(15, 1, 0), manager.AvailableVersion);
 
             manager.DownloadUpdate(manager.AvailableVersion);
 
             Assert.Equal(PilotPdfUpdateState.DownloadFinished, Outcome().State);
             Assert.Equal(zip, File.ReadAllBytes(Path.Combine(_updateDir, "pilotpdf-15.1.0.zip")));
-            Assert.True(Saw(e => e.State == PilotPdfUpdateState.DownloadInProgress && e.Progress == 100), "no progress up to 100");
+            Func<PilotPdfUpdateStateEventArgs, bool> full = e => e.State == PilotPdfUpdateState.DownloadInProgress && e.Progress == 100;
+            Assert.True(_seen.Any(full) || TakeUntil(full) != null, "no progress up to 100");
         }
 
         [Fact]
@@ -158,7 +148,7 @@ namespace Welletec.Pilot.PilotPDF.Tests
 
         private PilotPdfUpdateManager Manager(bool beta)
         {
-            return new PilotPdfUpdateManager(_listener, new SettingsProvider(beta), new Version(15, 0, 0), _updateDir);
+            return new PilotPdfUpdateManager(_listener, new SettingsProviderDouble { Settings = { CheckBetaChannel = beta } }, new Version(15, 0, 0), _updateDir);
         }
 
         private static void AssertErrorWithText(PilotPdfUpdateStateEventArgs outcome)
@@ -177,11 +167,6 @@ namespace Welletec.Pilot.PilotPDF.Tests
             var outcome = TakeUntil(e => e.State != PilotPdfUpdateState.DownloadStarted && e.State != PilotPdfUpdateState.DownloadInProgress);
             Assert.True(outcome != null, "no outcome within 10 s; states: " + string.Join(", ", _seen.Select(e => e.State)));
             return outcome;
-        }
-
-        private bool Saw(Func<PilotPdfUpdateStateEventArgs, bool> match)
-        {
-            return _seen.Any(match) || TakeUntil(match) != null;
         }
 
         private PilotPdfUpdateStateEventArgs TakeUntil(Func<PilotPdfUpdateStateEventArgs, bool> match)
@@ -272,20 +257,6 @@ namespace Welletec.Pilot.PilotPDF.Tests
                 settings.Remove(key);
         }
 
-        private sealed class SettingsProvider : IApplicationSettingsProvider
-        {
-            public SettingsProvider(bool checkBetaChannel)
-            {
-                Settings = new ApplicationSettings { CheckBetaChannel = checkBetaChannel };
-            }
-
-            public ApplicationSettings Settings { get; }
-
-            public void SaveSettings()
-            {
-            }
-        }
-
         private sealed class UpdatableApp : IUpdatableApp
         {
             private readonly string _updatePath;
@@ -297,7 +268,7 @@ namespace Welletec.Pilot.PilotPDF.Tests
 
             public string GetTag() => "pilotpdf-15.0.0";
 
-            public string GetPlatform() => Environment.Is64BitProcess ? "x64" : "x86";
+            public string GetPlatform() => Platform;
 
             public string GetProductName() => "Welletec.Pilot.PilotPDF";
 

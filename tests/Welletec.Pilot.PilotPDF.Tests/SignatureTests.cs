@@ -47,19 +47,6 @@ namespace Welletec.Pilot.PilotPDF.Tests
         }
 
         [Fact]
-        public void DetachedSignatureOfAnOpenedFileIsValidWithTheSignersName()
-        {
-            var document = Write("doc.pdf", Encoding.ASCII.GetBytes("%PDF-1.4 signed text"));
-            Write("doc.pdf.sig", Sign(File.ReadAllBytes(document), "Ann Lee"));
-
-            var result = Assert.Single(ReadSignaturesOfFile(document));
-
-            Assert.Equal(SignatureCheckResult.Valid, result.IsValid);
-            Assert.Equal("Ann Lee", result.SignerName);
-            Assert.True(result.IsSigned);
-        }
-
-        [Fact]
         public void ChangedDocumentAndFileWithoutSignatureAreReportedInvalid()
         {
             var document = Write("doc.pdf", Encoding.ASCII.GetBytes("%PDF-1.4 signed text"));
@@ -74,11 +61,15 @@ namespace Welletec.Pilot.PilotPDF.Tests
         }
 
         [Fact]
-        public void SignatureKeepsItsIdWhenAnotherSignatureFileAppears()
+        public void DetachedSignatureIsValidWithTheSignersNameAndKeepsItsIdWhenAnotherAppears()
         {
             var document = Write("doc.pdf", Encoding.ASCII.GetBytes("%PDF-1.4 signed text"));
             Write("doc.pdf.sig", Sign(File.ReadAllBytes(document), "Ann Lee"));
-            var id = Assert.Single(ReadSignaturesOfFile(document)).Id;
+            var result = Assert.Single(ReadSignaturesOfFile(document));
+            Assert.Equal(SignatureCheckResult.Valid, result.IsValid);
+            Assert.Equal("Ann Lee", result.SignerName);
+            Assert.True(result.IsSigned);
+            var id = result.Id;
 
             Write("doc.pdf.1.sig", Sign(File.ReadAllBytes(document), "Bob Roe"));
             var results = ReadSignaturesOfFile(document);
@@ -177,7 +168,7 @@ namespace Welletec.Pilot.PilotPDF.Tests
                 XpsSignatureHelper.MergeDigitalSignatures(saver.DigitalSignatures, xaml);
                 xaml.Register();
 
-                new FileSaveManager(saver, new ContentHost(path, context), null).SaveFile();
+                new FileSaveManager(saver, new ContentHostDouble { File = path, Context = context }, null).SaveFile();
             }
 
             using (var saved = File.OpenRead(path))
@@ -347,28 +338,6 @@ namespace Welletec.Pilot.PilotPDF.Tests
                 }
                 return content;
             }
-        }
-
-        private class ContentHost : ISavableContentHost
-        {
-            private readonly string _path;
-            private readonly DocumentContext _context;
-
-            public ContentHost(string path, DocumentContext context)
-            {
-                _path = path;
-                _context = context;
-            }
-
-            public bool IsConvertedFile { get; set; }
-
-            public string GetCurrentOpenedFile() => _path;
-
-            public void SetCurrentDocumentTitle(string filePath)
-            {
-            }
-
-            public DocumentContext GetCurrentDocumentContext() => _context;
         }
     }
 }
