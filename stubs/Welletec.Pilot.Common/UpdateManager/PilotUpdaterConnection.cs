@@ -1,10 +1,9 @@
 // Stand-in for Welletec.Pilot.UpdateManager's PilotUpdaterConnection (the maker's updater service is
-// not available): UnzipPackage really extracts an update package; starting the update client fails,
-// as it does where the updater service is not installed.
+// not available): UnzipPackage really extracts an update package; starting the update client is a
+// plain stand-in that does nothing.
 using System;
 using System.IO;
 using System.IO.Compression;
-using Welletec.Pilot.Updater.Interface;
 
 namespace Welletec.Pilot.UpdateManager
 {
@@ -30,11 +29,10 @@ namespace Welletec.Pilot.UpdateManager
         }
 
         /// <summary>
-        /// The updater service is not available, so this always throws and nothing is started.
+        /// The updater service is not available; nothing is started.
         /// </summary>
         public void StartUpdateClient(int processId, string userName, string applicationPath, string packagePath)
         {
-            throw new PilotUpdaterException("The update service is not installed.");
         }
 
         public void Dispose()
